@@ -1,0 +1,21 @@
+namespace AnimationOrTween {
+	public enum Direction {
+		/// <summary>
+		/// The sign matches the tween direction, so -1 plays backward and 1 plays forward.
+		/// </summary>
+		Reverse = -1,
+		Toggle = 0,
+		Forward = 1,
+	}
+
+	public enum DisableCondition {
+		DisableAfterReverse = -1,
+		DoNotDisable = 0,
+		DisableAfterForward = 1,
+	}
+
+	public enum EnableCondition {
+		DoNothing = 0,
+		EnableThenPlay = 1,
+	}
+}
