@@ -83,6 +83,14 @@ public class ControlCollectible : MyMonoBehaviour
     public virtual void StartCollected()
     {
     }
+    void OnTriggerEnter(Collider other)
+    {
+        ControlPlayer player = other.GetComponentInParent<ControlPlayer>();
+        if (player != null && player.m_sensorBonus == other)
+        {
+            Collect(player);
+        }
+    }
     public void Collect(ControlPlayer player)
     {
         StartCollected();

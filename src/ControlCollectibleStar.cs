@@ -11,9 +11,7 @@ public class ControlCollectibleStar : ControlCollectible
     {
         base.Collected(player);
         int stars = 1;
-        m_manager.m_stars += stars;
-        g_Savegame.m_playerSG.Stars += stars;
-        Missions.instance.OnChangeState(stars, MissionType.CollectStars, true);
+        m_manager.AddStar(stars);
         // Stars picked up while the magnet is running also count toward the magnet star mission.
         if (m_manager.m_magnetTimer > 0f)
         {

@@ -60,8 +60,8 @@ public class ControlPlayerCharacter : ControlPlayer {
 		// Input is ignored until the "Start_game" animation has finished.
 		m_startAnim = true;
 		
-		m_jalraniaAnim.Stop();
-		m_jalraniaAnim.Play("Start_game");
+		m_ronaldoAnim.Stop();
+		m_ronaldoAnim.Play("Start_game");
 		
 		m_touchFingers.Clear();
 		
@@ -127,7 +127,7 @@ public class ControlPlayerCharacter : ControlPlayer {
 			return;
 		
 		if (m_startAnim) {
-			if (m_jalraniaAnim.IsPlaying("Start_game")) {
+			if (m_ronaldoAnim.IsPlaying("Start_game")) {
 				return;
 			} else {
 				m_startAnim = false;
@@ -195,15 +195,15 @@ public class ControlPlayerCharacter : ControlPlayer {
 					
 					// Step animation and sound are skipped while a jump, slide or stumble is
 					// playing, so those are not cut off.
-					if (!m_jalraniaAnim.IsPlaying("Jump") && !m_jalraniaAnim.IsPlaying("Slide") && !m_jalraniaAnim.IsPlaying("Stumble_right") && !m_jalraniaAnim.IsPlaying("Stumble_left") && 
-					!m_jalraniaAnim.IsPlaying("Dribble_jump01") && !m_jalraniaAnim.IsPlaying("Dribble_jump02") && !m_jalraniaAnim.IsPlaying("Dribble_slide01")) {
+					if (!m_ronaldoAnim.IsPlaying("Jump") && !m_ronaldoAnim.IsPlaying("Slide") && !m_ronaldoAnim.IsPlaying("Stumble_right") && !m_ronaldoAnim.IsPlaying("Stumble_left") && 
+					!m_ronaldoAnim.IsPlaying("Dribble_jump01") && !m_ronaldoAnim.IsPlaying("Dribble_jump02") && !m_ronaldoAnim.IsPlaying("Dribble_slide01")) {
 						if (m_sndMove)
 							AudioSource.PlayClipAtPoint(m_sndMove, Vector3.zero);
 
 						if (!m_manager.m_superDash)
-							m_jalraniaAnim.Play("Step_right");
+							m_ronaldoAnim.Play("Step_right");
 						else
-							m_jalraniaAnim.Play("Dribble_right");
+							m_ronaldoAnim.Play("Dribble_right");
 					}
 				} else {
 					if (inputRight)
@@ -219,15 +219,15 @@ public class ControlPlayerCharacter : ControlPlayer {
 					m_forceRight = 0;
 					m_playerTgtPos.x = Mathf.Max(-(m_manager.m_track.m_totalLanes-1) / 2, m_playerTgtPos.x - 1);
 					
-					if (!m_jalraniaAnim.IsPlaying("Jump") && !m_jalraniaAnim.IsPlaying("Slide") && !m_jalraniaAnim.IsPlaying("Stumble_right") && !m_jalraniaAnim.IsPlaying("Stumble_left") && 
-					!m_jalraniaAnim.IsPlaying("Dribble_jump01") && !m_jalraniaAnim.IsPlaying("Dribble_jump02") && !m_jalraniaAnim.IsPlaying("Dribble_slide01")) {
+					if (!m_ronaldoAnim.IsPlaying("Jump") && !m_ronaldoAnim.IsPlaying("Slide") && !m_ronaldoAnim.IsPlaying("Stumble_right") && !m_ronaldoAnim.IsPlaying("Stumble_left") && 
+					!m_ronaldoAnim.IsPlaying("Dribble_jump01") && !m_ronaldoAnim.IsPlaying("Dribble_jump02") && !m_ronaldoAnim.IsPlaying("Dribble_slide01")) {
 						if (m_sndMove)
 							AudioSource.PlayClipAtPoint(m_sndMove, Vector3.zero);
 							
 						if (!m_manager.m_superDash)
-							m_jalraniaAnim.Play("Step_left");
+							m_ronaldoAnim.Play("Step_left");
 						else
-							m_jalraniaAnim.Play("Dribble_left");
+							m_ronaldoAnim.Play("Dribble_left");
 					}
 					
 				} else {
@@ -249,12 +249,12 @@ public class ControlPlayerCharacter : ControlPlayer {
 			
 			m_characterAnim.Play("PlayerJump");
 			
-			m_jalraniaAnim.Stop();
+			m_ronaldoAnim.Stop();
 			
 			if (!m_manager.m_superDash)
-				m_jalraniaAnim.Play("Jump");
+				m_ronaldoAnim.Play("Jump");
 			else
-				m_jalraniaAnim.Play("Dribble_jump01");
+				m_ronaldoAnim.Play("Dribble_jump01");
 			
 			// Reports a jump to missions.
 			Missions.instance.OnChangeState(1, MissionType.Jump, true);
@@ -269,12 +269,12 @@ public class ControlPlayerCharacter : ControlPlayer {
 			
 			m_characterAnim.Play("PlayerSlide");
 			
-			m_jalraniaAnim.Stop();
+			m_ronaldoAnim.Stop();
 			
 			if (!m_manager.m_superDash)
-				m_jalraniaAnim.Play("Slide");
+				m_ronaldoAnim.Play("Slide");
 			else
-				m_jalraniaAnim.Play("Dribble_slide01");
+				m_ronaldoAnim.Play("Dribble_slide01");
 			
 			Missions.instance.OnChangeState(1, MissionType.Slide, true);
 			
@@ -283,14 +283,14 @@ public class ControlPlayerCharacter : ControlPlayer {
 		if (m_characterAnim.GetComponent<Animation>()["Run"]) 
 			m_characterAnim.GetComponent<Animation>()["Run"].speed = 1 + 2 * m_manager.m_track.m_speedAmount;
 			
-		if (!m_jalraniaAnim.IsPlaying("Jump") && !m_jalraniaAnim.IsPlaying("Slide") && 
-			!m_jalraniaAnim.IsPlaying("Step_right") && !m_jalraniaAnim.IsPlaying("Step_left") && !m_jalraniaAnim.IsPlaying("Stumble_right") && !m_jalraniaAnim.IsPlaying("Stumble_left") && 
-			!m_jalraniaAnim.IsPlaying("Dribble_jump01") && !m_jalraniaAnim.IsPlaying("Dribble_jump02") && !m_jalraniaAnim.IsPlaying("Dribble_slide01") && 
-			!m_jalraniaAnim.IsPlaying("Dribble_left") && !m_jalraniaAnim.IsPlaying("Dribble_left") && !m_jalraniaAnim.IsPlaying("Dribble_right")) {
+		if (!m_ronaldoAnim.IsPlaying("Jump") && !m_ronaldoAnim.IsPlaying("Slide") && 
+			!m_ronaldoAnim.IsPlaying("Step_right") && !m_ronaldoAnim.IsPlaying("Step_left") && !m_ronaldoAnim.IsPlaying("Stumble_right") && !m_ronaldoAnim.IsPlaying("Stumble_left") && 
+			!m_ronaldoAnim.IsPlaying("Dribble_jump01") && !m_ronaldoAnim.IsPlaying("Dribble_jump02") && !m_ronaldoAnim.IsPlaying("Dribble_slide01") && 
+			!m_ronaldoAnim.IsPlaying("Dribble_left") && !m_ronaldoAnim.IsPlaying("Dribble_left") && !m_ronaldoAnim.IsPlaying("Dribble_right")) {
 			// Falls back to running once no move animation is playing, which also clears the last
 			// direction.
-			if (!m_jalraniaAnim.IsPlaying("Run"))
-				m_jalraniaAnim.Play("Run");
+			if (!m_ronaldoAnim.IsPlaying("Run"))
+				m_ronaldoAnim.Play("Run");
 			if (m_lastDirection != 0)
 				m_lastDirection = 0;
 		}

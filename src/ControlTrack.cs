@@ -509,7 +509,7 @@ public class ControlTrack : MyMonoBehaviour
                 {
                     continue;
                 }
-                if (block.m_gameSeasonOnly != GameSeason.Any && block.m_gameSeasonOnly != m_manager.GetGameSeason())
+                if (block.m_gameSeasonOnly != GameSeason.None && block.m_gameSeasonOnly != m_manager.GetGameSeason())
                 {
                     continue;
                 }
@@ -526,7 +526,7 @@ public class ControlTrack : MyMonoBehaviour
                 {
                     continue;
                 }
-                if (block.m_gameSeasonOnly != GameSeason.Any && block.m_gameSeasonOnly != m_manager.GetGameSeason())
+                if (block.m_gameSeasonOnly != GameSeason.None && block.m_gameSeasonOnly != m_manager.GetGameSeason())
                 {
                     continue;
                 }
@@ -717,7 +717,7 @@ public class ControlTrack : MyMonoBehaviour
                     {
                         continue;
                     }
-                    if (obs.m_gameSeasonOnly != GameSeason.Any && obs.m_gameSeasonOnly != m_manager.GetGameSeason())
+                    if (obs.m_gameSeasonOnly != GameSeason.None && obs.m_gameSeasonOnly != m_manager.GetGameSeason())
                     {
                         continue;
                     }

@@ -7,7 +7,7 @@ public class GameManager : MyMonoBehaviour
 {
     private const float m_sceneryLoopMaxVolume = 0.5f;
 
-    public GameSeason m_testGameSeason = GameSeason.Autumn;
+    public GameSeason m_testGameSeason = GameSeason.None;
 
     public string m_firstSceneryName = string.Empty;
     public string[] m_oddSceneryNames;
@@ -775,9 +775,6 @@ public class GameManager : MyMonoBehaviour
     public void ShowAds()
     {
         int noads = PlayerPrefs.GetInt("rba", 6);
-        // The stored countdown is overwritten with 0, so every call shows an interstitial and the
-        // value stored by PreventAds has no effect.
-        noads = 0;
         if (noads > 0)
         {
             noads--;

@@ -662,6 +662,9 @@ public static class g_RankingsData
 	private static int m_autoConnectToFB_BeforeExit = 0;
 	private static int m_autoConnectToFB_AfterExit = 0;
 
+    // The game server's address: a setting, which the start may point elsewhere.
+    public static string m_serverAddress = "203.0.113.10";
+
     public static IEnumerator SyncWithServer(string userId, string score)
     {
         yield return null;
@@ -669,7 +672,7 @@ public static class g_RankingsData
         string stringTest = userId + ".lib" + score + m_myself.ID;
         string hash = MD5Wrapper.Md5Sum(stringTest);
 
-        string url = "http://203.0.113.10/rsd/syn.php?I=" + userId + "&M=" + m_myself.ID + "&S=" + score + "&H=" + hash;   
+        string url = "http://" + m_serverAddress + "/rsd/syn.php?I=" + userId + "&M=" + m_myself.ID + "&S=" + score + "&H=" + hash;   
         
         WWW response = new WWW(url);
         yield return response;

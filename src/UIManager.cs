@@ -428,6 +428,7 @@ public class UIManager : MyMonoBehaviour
 			break;
 		case GameState.Results:
 			MyMonoBehaviour.m_manager.ShowAds();
+			this.SendLevelScore((int)MyMonoBehaviour.m_manager.m_distPoints + MyMonoBehaviour.m_manager.m_stars);
 			this.SetVisibility(UIManager.screenresultCommonbackground, true);
 			if (this.currScreenResults == null)
 			{
@@ -2165,7 +2166,7 @@ public class UIManager : MyMonoBehaviour
 
 	public void buttonAchievementsShare()
 	{
-		g_RankingsData.Share(this.m_scoreShareLink, this.m_scoreShareLinkName, this.m_scoreShareLinkCaption, Localization.Get("Achievements_ShareMsg_Cup" + (g_Savegame.m_playerSG.m_newAchievement + 1)), string.Format(this.m_achievementShareLink, g_Savegame.m_playerSG.m_newAchievement + 1), null);
+		g_RankingsData.Share(this.m_scoreShareLinkName, this.m_scoreShareLink, this.m_scoreShareLinkCaption, Localization.Get("Achievements_ShareMsg_Cup" + (g_Savegame.m_playerSG.m_newAchievement + 1)), string.Format(this.m_achievementShareLink, g_Savegame.m_playerSG.m_newAchievement + 1), null);
 		if (GoogleAnalytics.instance)
 		{
 			GoogleAnalytics.instance.LogEvent("FB", "Achievements", "Share Achievement");
