@@ -75,18 +75,18 @@ public class ObjectPool : MonoBehaviour
 
     /// <summary>
     /// Deactivates a copy, detaches it and puts it back on its prefab's free list. An object the
-    /// pool does not know is destroyed.
+    /// pool does not know is destroyed as well.
     /// </summary>
     public void DisposeObject(GameObject go)
     {
+        go.SetActive(false);
+        go.transform.parent = null;
         GameObject prefab;
         if (!m_prefabOf.TryGetValue(go, out prefab))
         {
             Destroy(go);
             return;
         }
-        go.SetActive(false);
-        go.transform.parent = null;
         List<GameObject> list = FreeList(prefab);
         if (!list.Contains(go))
         {

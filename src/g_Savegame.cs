@@ -13,7 +13,7 @@ public static class g_Savegame
 	//--------
 
     public static SaveGamePlayer 	m_playerSG = new SaveGamePlayer();
-	public static int				m_maxAchievementsType = 5;
+	public const int				m_maxAchievementsType = 5;
 
     public static void	ResetSaveGame()
 	{
