@@ -11,8 +11,6 @@ using UnityEngine;
 /// </summary>
 public static class Program
 {
-    static SceneBuilder.Scene g_scene;
-
     public static int Main(string[] args)
     {
         string prefs = "playerprefs.txt";
@@ -31,7 +29,7 @@ public static class Program
             }
         }
         PlayerPrefs.path = prefs;
-        g_scene = SceneBuilder.Build();
+        SceneBuilder.Scene scene = SceneBuilder.Build();
         Engine.Frame();
 
         string line;
@@ -40,16 +38,17 @@ public static class Program
             line = line.Trim();
             if (line.Length == 0 || line.StartsWith("#")) continue;
             Console.WriteLine("> " + line);
-            string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-            if (words[0] == "quit") break;
-            Run(words);
+            if (line == "quit") break;
+            Console.Write(Run(scene, line));
         }
         Engine.SendApplicationQuit();
         return 0;
     }
 
-    static void Run(string[] words)
+    /// <summary>Carries out one command; returns what it prints.</summary>
+    public static string Run(SceneBuilder.Scene scene, string line)
     {
+        string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
         switch (words[0])
         {
             case "wait":
@@ -63,16 +62,15 @@ public static class Program
                 Swipe(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture));
                 break;
             case "click":
-                if (!Click(words[1])) Console.WriteLine("no button " + words[1]);
-                else Engine.Frame();
+                if (!Click(scene, words[1])) return "no button " + words[1] + "\n";
+                Engine.Frame();
                 break;
             case "center":
-                Center(words[1]);
+                Center(scene, words[1]);
                 Engine.Frame();
                 break;
             case "show":
-                Console.Write(Show(g_scene));
-                break;
+                return Show(scene);
             case "background":
                 Engine.SendApplicationPause(true);
                 break;
@@ -80,9 +78,9 @@ public static class Program
                 Engine.SendApplicationPause(false);
                 break;
             default:
-                Console.WriteLine("unknown command " + words[0]);
-                break;
+                return "unknown command " + words[0] + "\n";
         }
+        return string.Empty;
     }
 
     /// <summary>One finger moved by (dx, dy) pixels over 5 frames, then lifted.</summary>
@@ -112,34 +110,26 @@ public static class Program
     /// Clicks the active, enabled button or toggle with that object name, or whose path ends with
     /// it: NGUI sends OnClick to its object.
     /// </summary>
-    public static bool Click(string name)
+    public static bool Click(SceneBuilder.Scene scene, string name)
     {
-        foreach (GameObject root in Roots())
+        foreach (GameObject g in All(scene.uiRoot))
         {
-            foreach (GameObject g in All(root.transform))
+            if (!g.activeInHierarchy || (g.name != name && !Path(g.transform).EndsWith("/" + name))) continue;
+            UIButton b = g.GetComponent<UIButton>();
+            UIToggle t = g.GetComponent<UIToggle>();
+            if ((b != null && b.isEnabled) || (t != null && t.enabled))
             {
-                if (!g.activeInHierarchy || (g.name != name && !Path(g.transform).EndsWith("/" + name))) continue;
-                UIButton b = g.GetComponent<UIButton>();
-                UIToggle t = g.GetComponent<UIToggle>();
-                if ((b != null && b.isEnabled) || (t != null && t.enabled))
-                {
-                    g.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-                    return true;
-                }
+                g.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                return true;
             }
         }
         return false;
     }
 
-    static IEnumerable<GameObject> Roots()
-    {
-        yield return g_scene.uiRoot.gameObject;
-    }
-
     /// <summary>Centres the carousel that holds the child of that name.</summary>
-    public static void Center(string name)
+    public static void Center(SceneBuilder.Scene scene, string name)
     {
-        foreach (GameObject g in All(g_scene.uiRoot))
+        foreach (GameObject g in All(scene.uiRoot))
         {
             UICenterOnChild c = g.transform.parent != null ? g.transform.parent.GetComponent<UICenterOnChild>() : null;
             if (g.name == name && c != null) c.CenterOn(g.transform);
