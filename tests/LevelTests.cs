@@ -1,0 +1,133 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>Hits, the continue offer, the level end with its count-up, and the goalkeeper.</summary>
+public class LevelTests
+{
+    /// <summary>Puts a hurdle on the runner, as an obstacle reaching it on the track would.</summary>
+    static void Hit(TestGame g)
+    {
+        GameObject hurdle = g.scene.track.m_sceneries[1].m_midBlocks[0].GetComponent<ControlBlock>().m_validObstacles[0];
+        ObjectPool.instance.CreateObject(hurdle, g.gm.m_player.transform.position, Quaternion.identity);
+        Engine.Frame();
+        Engine.Frame();
+    }
+
+    [Fact]
+    public void AnObstacleHitEndsTheRunThenTheContinueScreenComesAfterTwoSeconds()
+    {
+        using (TestGame g = new TestGame())
+        {
+            g.StartLevelRun();
+            Hit(g);
+            Assert.Equal(PlayState.GameOver, g.gm.m_playState);
+            Assert.True(g.gm.m_player.m_ronaldoAnim.IsPlaying("Fall_down"));
+            g.Wait(1.8f);
+            Assert.Equal(GameState.InGameHUD, g.ui.m_state);
+            g.Wait(0.3f);
+            Assert.Equal(GameState.Continue, g.ui.m_state);
+            Assert.Contains("labelContinueBalls: [b][i]1\\ball", g.Show());
+        }
+    }
+
+    [Fact]
+    public void AHitInTheTutorialGoesBackToTheMainMenu()
+    {
+        using (TestGame g = new TestGame())
+        {
+            g.Do("click buttonStartPlay", "click buttonStartGame");
+            g.WaitFor(() => !g.gm.m_player.m_startAnim, 2f);
+            Hit(g);
+            g.Wait(2.1f);
+            Assert.Equal(GameState.MainMenu, g.ui.m_state);
+        }
+    }
+
+    [Fact]
+    public void TheTutorialEndsWithAKickAGoalACountUpAndANextLevel()
+    {
+        using (TestGame g = new TestGame())
+        {
+            g.Do("click buttonStartPlay", "click buttonStartGame");
+            Assert.True(g.WaitFor(() => g.gm.m_ballMode, 40f));
+            Assert.True(g.WaitFor(() => g.gm.m_camGoalKeeper || g.ui.m_state == GameState.LevelTransition, 10f));
+            Assert.Equal(GameState.LevelTransition, g.ui.m_state);
+            Assert.Equal(6, g.save.Balls);
+            Assert.False(g.save.ShowTutorial);
+            Assert.Equal("0", PlayerPrefs.GetInt("PlayerShowTutorial", 1).ToString());
+
+            UILabel count = g.Find("Screen_LevelComplete/LabelDistance").GetComponent<UILabel>();
+            Assert.True(g.WaitFor(() => count.text == "[b][i]" + (int)g.gm.m_distPoints + "m[/i][/b]", 10f));
+            Assert.True(g.WaitFor(() => count.text == "[b][i]" + g.gm.m_stars + "\\star[/i][/b]", 10f));
+            int total = (int)g.gm.m_distPoints + g.gm.m_stars;
+            Assert.True(g.WaitFor(() => count.text == "[b][i]" + total + "\\pts[/i][/b]", 10f));
+            g.Wait(1f);
+            Assert.Equal("[b][i]" + total + "\\pts[/i][/b]", count.text);
+            Assert.Contains("LabelTitle: Tutorial complete!", g.Show());
+
+            g.Do("click buttonLevelCompleteNext");
+            Assert.Equal(GameState.InGameHUD, g.ui.m_state);
+            Assert.Equal(1, g.gm.m_levelCount);
+            Assert.Equal(PlayState.Playing, g.gm.m_playState);
+        }
+    }
+
+    [Fact]
+    public void TheGoalkeeperDivesTowardTheBall()
+    {
+        using (TestGame g = new TestGame())
+        {
+            g.StartLevelRun();
+            GameObject block = g.scene.track.m_sceneries[1].m_endBlocks[1];
+            GameObject goal = ObjectPool.instance.CreateObject(block, new Vector3(0, 0, 200), Quaternion.identity);
+            ControlObstacleGoalKeeper keeper = goal.GetComponentsInChildren<ControlObstacleGoalKeeper>()[0];
+            g.gm.m_ball.m_playerTgtPos = new Vector2(1f, 0f);
+            goal.BroadcastMessage("GoalKeeperJump");
+            Engine.Frame();
+            Assert.True(keeper.m_goalKeeperAnim.IsPlaying("Goal_left"));
+            g.gm.m_ball.m_playerTgtPos = new Vector2(-1f, 0f);
+            goal.BroadcastMessage("GoalKeeperJump");
+            Engine.Frame();
+            Assert.True(keeper.m_goalKeeperAnim.IsPlaying("Goal_right"));
+            g.gm.m_ball.m_playerTgtPos = new Vector2(0f, -1f);
+            goal.BroadcastMessage("GoalKeeperJump");
+            Engine.Frame();
+            Assert.True(keeper.m_goalKeeperAnim.IsPlaying("Goal_low"));
+        }
+    }
+
+    [Fact]
+    public void ContinuesCostMoreBallsEachTimeAndTooFewOpenTheBallShop()
+    {
+        using (TestGame g = new TestGame())
+        {
+            g.StartLevelRun();
+            Hit(g);
+            g.Wait(2.1f);
+            g.Do("click buttonContinueYes");
+            Assert.Equal(4, g.save.Balls);
+            Assert.Equal(2, g.gm.m_continueBallsCost);
+            Assert.Equal(GameState.InGameHUD, g.ui.m_state);
+            Assert.Equal(PlayState.Playing, g.gm.m_playState);
+
+            g.Wait(2f);
+            Hit(g);
+            g.Wait(2.1f);
+            g.save.Balls = 1;
+            g.Wait(3f);
+            g.Do("click buttonContinueYes");
+            Assert.Equal(GameState.PurchaseBalls, g.ui.m_state);
+            g.Wait(3f);
+            g.Do("click buttonPurchaseBallsBack");
+            Assert.Equal(GameState.Continue, g.ui.m_state);
+            // The decision window left before the shop is kept: about 2 s, then it declines.
+            g.Wait(1.7f);
+            Assert.Equal(GameState.Continue, g.ui.m_state);
+            g.Wait(0.4f);
+            Assert.Equal(GameState.Results, g.ui.m_state);
+
+            for (int i = 0; i < 20; i++) g.gm.Continue();
+            Assert.Equal(16, g.gm.m_continueBallsCost);
+        }
+    }
+}
