@@ -27,6 +27,8 @@ public class BonusTests
             Assert.Equal(stars + 2, g.gm.m_stars);
             Assert.Equal(bank + 2, g.save.Stars);
             Assert.False(star.activeSelf);
+            // The pool hands the collected star out again rather than a new copy.
+            Assert.Same(star, ObjectPool.instance.CreateObject(g.scene.track.m_bonusStar, Vector3.zero, Quaternion.identity));
         }
     }
 
