@@ -24,9 +24,7 @@ public class GameplayTests
             Assert.Equal(0, PlayerPrefs.GetInt("Mission" + (int)MissionType.Jump, -1));
             Assert.Contains("missions=1", g.Show());
 
-            GameObject hurdle = g.scene.track.m_sceneries[1].m_midBlocks[0].GetComponent<ControlBlock>().m_validObstacles[0];
-            ObjectPool.instance.CreateObject(hurdle, g.gm.m_player.transform.position, Quaternion.identity);
-            g.Wait(2.2f);
+            g.EndRun();
             g.Do("click buttonContinueNo");
             int total = (int)g.gm.m_distPoints + g.gm.m_stars;
             Assert.Contains("LabelScore: [b][i]" + (total * 2) + "\\pts", g.Show());
@@ -67,8 +65,7 @@ public class GameplayTests
             Assert.True(g.Find("Screen_InGame/buttonFireBall").gameObject.activeSelf);
             Assert.False(g.Find("Screen_InGame/buttonGoldenBall").gameObject.activeSelf);
             Transform normal = g.gm.m_ball.transform.Find("NormalBall");
-            GameObject hurdle = g.scene.track.m_sceneries[1].m_midBlocks[0].GetComponent<ControlBlock>().m_validObstacles[0];
-            GameObject near = ObjectPool.instance.CreateObject(hurdle, normal.position + new Vector3(2f, 0f, 1f), Quaternion.identity);
+            GameObject near = g.Hurdle(normal.position + new Vector3(2f, 0f, 1f));
 
             g.Do("click buttonFireBall");
             Assert.Equal(0, ResourcersMarket.FireBalls);

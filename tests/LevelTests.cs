@@ -4,11 +4,9 @@ using Xunit;
 /// <summary>Hits, the continue offer, the level end with its count-up, and the goalkeeper.</summary>
 public class LevelTests
 {
-    /// <summary>Puts a hurdle on the runner, as an obstacle reaching it on the track would.</summary>
     static void Hit(TestGame g)
     {
-        GameObject hurdle = g.scene.track.m_sceneries[1].m_midBlocks[0].GetComponent<ControlBlock>().m_validObstacles[0];
-        ObjectPool.instance.CreateObject(hurdle, g.gm.m_player.transform.position, Quaternion.identity);
+        g.Hurdle(g.gm.m_player.transform.position);
         Engine.Frame();
         Engine.Frame();
     }

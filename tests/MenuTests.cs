@@ -6,14 +6,6 @@ using Xunit;
 /// <summary>Results, upgrades, store packs, trophies, customizing and ads.</summary>
 public class MenuTests
 {
-    /// <summary>Ends a level run on a hurdle and waits for the continue screen.</summary>
-    static void EndRun(TestGame g)
-    {
-        GameObject hurdle = g.scene.track.m_sceneries[1].m_midBlocks[0].GetComponent<ControlBlock>().m_validObstacles[0];
-        ObjectPool.instance.CreateObject(hurdle, g.gm.m_player.transform.position, Quaternion.identity);
-        g.Wait(2.2f);
-    }
-
     [Fact]
     public void ResultsMultiplyTheScoreByTheMissionLevelAndKeepTheBest()
     {
@@ -21,7 +13,7 @@ public class MenuTests
         {
             g.StartLevelRun();
             g.Wait(3f);
-            EndRun(g);
+            g.EndRun();
             g.Do("click buttonContinueNo");
             Assert.Equal(GameState.Results, g.ui.m_state);
             int total = (int)g.gm.m_distPoints + g.gm.m_stars;
@@ -34,7 +26,7 @@ public class MenuTests
             g.Do("click buttonResultsRestart");
             Assert.Equal(GameState.InGameHUD, g.ui.m_state);
             Assert.True(g.WaitFor(() => g.ui.m_inGameNewRecord.activeSelf, 10f));
-            EndRun(g);
+            g.EndRun();
             g.Do("click buttonContinueNo", "click buttonResultsContinue");
             Assert.Equal(GameState.Upgrade, g.ui.m_state);
             Assert.True(g.Find("Screen_Upgrade/buttonRestart").gameObject.activeSelf);
@@ -115,12 +107,15 @@ public class MenuTests
             g.gm.PlayNextLevel();
             g.gm.PlayNextLevel();
             Assert.Equal(3, g.gm.m_levelCount);
-            EndRun(g);
+            g.EndRun();
             g.Do("click buttonContinueNo");
             Assert.Equal(GameState.AchievementView, g.ui.m_state);
             Assert.Equal(1, g.save.m_achievements[(int)AchievementType.CUP_BRONZE]);
             Assert.Contains("LabelName: Bronze Cup", g.Show());
             Assert.True(g.ui.m_AchievementsModels[0].gameObject.activeSelf);
+            Quaternion turn = g.ui.m_AchievementsModels[0].localRotation;
+            g.Wait(0.2f);
+            Assert.NotEqual(turn.y, g.ui.m_AchievementsModels[0].localRotation.y);
 
             g.Do("click buttonAchievementsNext");
             Assert.Equal(GameState.Results, g.ui.m_state);
@@ -134,7 +129,7 @@ public class MenuTests
             // Later levels give better trophies.
             g.StartLevelRun();
             for (int i = 1; i < 5; i++) g.gm.PlayNextLevel();
-            EndRun(g);
+            g.EndRun();
             g.Do("click buttonContinueNo");
             Assert.Equal(1, g.save.m_achievements[(int)AchievementType.CUP_SILVER]);
             Assert.Equal((int)AchievementType.CUP_SILVER, PlayerPrefs.GetInt("PlayerNewAchievement", -1));
@@ -169,7 +164,7 @@ public class MenuTests
             g.StartLevelRun();
             for (int i = 0; i < 3; i++)
             {
-                EndRun(g);
+                g.EndRun();
                 g.Do("click buttonContinueNo");
                 Assert.Equal(GameState.Results, g.ui.m_state);
                 Engine.Frame();

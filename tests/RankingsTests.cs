@@ -98,9 +98,7 @@ public class RankingsTests : IDisposable
             g.gm.PlayNextLevel();
             g.gm.PlayNextLevel();
             g.Wait(2f);
-            GameObject hurdle = g.scene.track.m_sceneries[1].m_midBlocks[0].GetComponent<ControlBlock>().m_validObstacles[0];
-            ObjectPool.instance.CreateObject(hurdle, g.gm.m_player.transform.position, Quaternion.identity);
-            g.Wait(2.2f);
+            g.EndRun();
             g.Do("click buttonContinueNo", "click buttonAchievementsShare");
             Assert.Contains("facebook feed: Football Runner | https://example.com/runner | I won the Bronze Cup! | https://example.com/runner/trophy1.png", g.log.ToString());
             g.Do("click buttonAchievementsNext");
@@ -108,7 +106,9 @@ public class RankingsTests : IDisposable
             int total = (int)g.gm.m_distPoints + g.gm.m_stars;
             Assert.True(g.ui.m_panelResultsGrid.activeSelf);
             Assert.Contains("FBScore: [b][i]" + total + "\\pts", g.Show());
-            Assert.Equal(2, g.ui.m_panelResultsGrid.GetComponentsInChildren<AdjustTabWidth>().Length);
+            AdjustTabWidth[] tabs = g.ui.m_panelResultsGrid.GetComponentsInChildren<AdjustTabWidth>();
+            Assert.Equal(2, tabs.Length);
+            Assert.Equal((int)g.ui.m_panelResultsGrid.GetComponent<UIPanel>().width, tabs[0].GetComponent<UISprite>().width);
             g.Do("click buttonResultsShare");
             Assert.Contains("facebook feed: Football Runner | https://example.com/runner | I scored " + total + " points!", g.log.ToString());
             Assert.StartsWith("no button", g.Do("click buttonResultsShare"));

@@ -5,21 +5,6 @@ using Xunit;
 /// <summary>Starting a run, the runner's controls, the track, bonuses, hits, the level end and continues.</summary>
 public class RunTests
 {
-    /// <summary>Places a copy of a track prefab where it touches the given point, as the track would.</summary>
-    static GameObject Spawn(GameObject prefab, Vector3 at)
-    {
-        return ObjectPool.instance.CreateObject(prefab, at, Quaternion.identity);
-    }
-
-    static GameObject ObstaclePrefab(TestGame g, string name)
-    {
-        foreach (Scenery s in g.scene.track.m_sceneries)
-            foreach (GameObject b in s.m_midBlocks)
-                foreach (GameObject o in b.GetComponent<ControlBlock>().m_validObstacles)
-                    if (o.name == name) return o;
-        return null;
-    }
-
     [Fact]
     public void PlayOpensMissionsAndStartRunsTheTutorialThenLevelOne()
     {
@@ -97,8 +82,7 @@ public class RunTests
             g.Wait(2f);
             float speed = TestGame.Get<float>(g.scene.track, "m_speedAmountAlongTime");
             g.Do("key RightArrow");
-            GameObject hurdle = ObstaclePrefab(g, "Obstacle_Hurdle");
-            GameObject wall = Spawn(hurdle, p.transform.position + new Vector3(2.5f, 0f, 0f));
+            GameObject wall = g.Hurdle(p.transform.position + new Vector3(2.5f, 0f, 0f));
             Engine.Frame();
             Engine.Frame();
             Assert.Equal(1, p.m_blockRight);
@@ -111,7 +95,7 @@ public class RunTests
 
             // Standing beside an obstacle: the move to that side is refused, with no stumble.
             g.Wait(1f);
-            Spawn(hurdle, p.transform.position + new Vector3(2.5f, 0f, 0f));
+            g.Hurdle(p.transform.position + new Vector3(2.5f, 0f, 0f));
             g.Wait(0.1f);
             g.Do("key RightArrow");
             Assert.Equal(1f, p.m_playerTgtPos.x);

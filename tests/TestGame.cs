@@ -77,6 +77,20 @@ public class TestGame : IDisposable
         WaitFor(() => !gm.m_player.m_startAnim, 2f);
     }
 
+    /// <summary>Places a hurdle from the track's prefabs at a point, as the track would.</summary>
+    public GameObject Hurdle(Vector3 at)
+    {
+        GameObject prefab = scene.track.m_sceneries[1].m_midBlocks[0].GetComponent<ControlBlock>().m_validObstacles[0];
+        return ObjectPool.instance.CreateObject(prefab, at, Quaternion.identity);
+    }
+
+    /// <summary>Ends the run on a hurdle and waits for the screen after the fall.</summary>
+    public void EndRun()
+    {
+        Hurdle(gm.m_player.transform.position);
+        Wait(2.2f);
+    }
+
     static System.Collections.Generic.List<Tuple<FieldInfo, object>> g_initial;
 
     /// <summary>
