@@ -22,7 +22,6 @@ public class EventDelegate
 
 public class RealTime : MonoBehaviour
 {
-    public static float time { get { return Time.unscaledTime; } }
     public static float deltaTime { get { return Time.unscaledDeltaTime; } }
 }
 

@@ -151,14 +151,6 @@ namespace UnityEngine
         {
             get { AnimationState s; return m_states.TryGetValue(name, out s) ? s : null; }
         }
-        public bool isPlaying
-        {
-            get
-            {
-                foreach (AnimationState s in m_states.Values) if (s.m_playing) return true;
-                return false;
-            }
-        }
         public bool Play() { return clip != null && Play(clip); }
         // Playing a clip stops the others, as Unity's default play mode does.
         public bool Play(string name)

@@ -62,7 +62,7 @@ namespace UnityEngine
             }
             foreach (MonoBehaviour mb in Live()) Call(mb, "Update", null);
             RunInvokes();
-            RunCoroutines(false);
+            RunCoroutines();
             Animation.StepAll(Time.deltaTime);
             foreach (MonoBehaviour mb in Live()) Call(mb, "LateUpdate", null);
             LeanTween.Step(Time.unscaledDeltaTime);
@@ -157,10 +157,6 @@ namespace UnityEngine
             Advance(c);
             return c;
         }
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            foreach (Coroutine c in g_coroutines) if (c.m_owner == owner) c.m_done = true;
-        }
         static void Advance(Coroutine c)
         {
             if (c.m_owner == null || !c.m_owner.gameObject.activeInHierarchy)
@@ -172,7 +168,7 @@ namespace UnityEngine
             if (www != null && !www.isDone) return;
             if (!c.m_routine.MoveNext()) c.m_done = true;
         }
-        static void RunCoroutines(bool unused)
+        static void RunCoroutines()
         {
             foreach (Coroutine c in g_coroutines.ToArray())
             {

@@ -46,7 +46,6 @@ namespace UnityEngine
             GameObject copy = Engine.Clone(go, t => { t.position = position; t.rotation = rotation; });
             return original is GameObject ? (Object)copy : copy.GetComponent(original.GetType());
         }
-        public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 
         internal object CloneShallow() { return MemberwiseClone(); }
     }
@@ -62,7 +61,6 @@ namespace UnityEngine
         public int layer;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -179,8 +177,6 @@ namespace UnityEngine
             foreach (Transform t in go.transform.m_children) Gather(t.gameObject, list, includeInactive);
         }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
@@ -249,8 +245,6 @@ namespace UnityEngine
             }
             return default(T);
         }
-        public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
         public void SendMessageUpwards(string methodName) { m_gameObject.SendMessageUpwards(methodName); }
         public void BroadcastMessage(string methodName) { m_gameObject.BroadcastMessage(methodName); }
         public void BroadcastMessage(string methodName, SendMessageOptions options) { m_gameObject.BroadcastMessage(methodName, options); }
@@ -309,8 +303,6 @@ namespace UnityEngine
         public bool IsInvoking(string methodName) { return m_invokes.Exists(e => e.name == methodName); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class SerializeField : Attribute { }

@@ -19,7 +19,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
         internal static void BeginFrame(float dt)
         {
             unscaledDeltaTime = dt;
@@ -29,7 +28,7 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None, Escape, UpArrow, DownArrow, RightArrow, LeftArrow, Space, Return }
+    public enum KeyCode { None, Escape, UpArrow, DownArrow, RightArrow, LeftArrow }
 
     public struct Touch
     {
@@ -45,7 +44,6 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) { return g_down.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return g_down.Contains(key); }
         public static Touch[] touches { get { return g_touches; } }
-        public static int touchCount { get { return g_touches.Length; } }
 
         /// <summary>Host: the key is pressed for the next frame only.</summary>
         public static void PressKey(KeyCode key) { g_down.Add(key); }
@@ -69,7 +67,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine("log: " + message); }
-        public static void LogWarning(object message) { Log(message); }
         public static void LogError(object message) { Log(message); }
     }
 
@@ -123,8 +120,6 @@ namespace UnityEngine
             return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture);
         }
         public static string GetString(string key, string defaultValue) { return Get("string", key) ?? defaultValue; }
-        public static bool HasKey(string key) { return g_prefs.ContainsKey(key); }
-        public static void Save() { }
     }
 
     public class TextAsset : Object

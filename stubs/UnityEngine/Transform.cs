@@ -17,7 +17,6 @@ namespace UnityEngine
             get { return m_parent; }
             set { SetParent(value, true); }
         }
-        public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (p == m_parent) return;
@@ -53,11 +52,6 @@ namespace UnityEngine
         {
             get { return m_parent == null ? localPosition : m_parent.TransformPoint(localPosition); }
             set { localPosition = m_parent == null ? value : m_parent.InverseTransformPoint(value); }
-        }
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
         }
         public Vector3 localEulerAngles
         {
