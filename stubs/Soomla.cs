@@ -14,60 +14,32 @@ namespace Soomla.Store
         VirtualCategory[] GetCategories();
     }
 
-    public class VirtualItem
+    // The catalogue's names, prices and amounts are the market's business; here only the ids count.
+    public class PurchaseWithMarket
     {
-        public VirtualItem(string name, string description, string itemId)
-        {
-            Name = name;
-            Description = description;
-            ItemId = itemId;
-        }
-        public string Name { get; private set; }
-        public string Description { get; private set; }
+        public PurchaseWithMarket(string productId, double price) { }
+    }
+
+    public class PurchasableVirtualItem
+    {
+        public PurchasableVirtualItem(string itemId) { ItemId = itemId; }
         public string ItemId { get; private set; }
     }
 
-    public class PurchaseWithMarket
+    public class VirtualCurrency
     {
-        public PurchaseWithMarket(string productId, double price)
-        {
-            ProductId = productId;
-            Price = price;
-        }
-        public string ProductId { get; private set; }
-        public double Price { get; private set; }
-    }
-
-    public class PurchasableVirtualItem : VirtualItem
-    {
-        public PurchasableVirtualItem(string name, string description, string itemId, PurchaseWithMarket purchaseType)
-            : base(name, description, itemId)
-        {
-            PurchaseType = purchaseType;
-        }
-        public PurchaseWithMarket PurchaseType { get; private set; }
-    }
-
-    public class VirtualCurrency : VirtualItem
-    {
-        public VirtualCurrency(string name, string description, string itemId) : base(name, description, itemId) { }
+        public VirtualCurrency(string name, string description, string itemId) { }
     }
 
     public class VirtualCurrencyPack : PurchasableVirtualItem
     {
         public VirtualCurrencyPack(string name, string description, string itemId, int currencyAmount, string currencyItemId, PurchaseWithMarket purchaseType)
-            : base(name, description, itemId, purchaseType)
-        {
-            CurrencyAmount = currencyAmount;
-            CurrencyItemId = currencyItemId;
-        }
-        public int CurrencyAmount { get; private set; }
-        public string CurrencyItemId { get; private set; }
+            : base(itemId) { }
     }
 
     public class VirtualGood : PurchasableVirtualItem
     {
-        public VirtualGood(string name, string description, string itemId, PurchaseWithMarket purchaseType) : base(name, description, itemId, purchaseType) { }
+        public VirtualGood(string itemId) : base(itemId) { }
     }
 
     public class VirtualCategory { }

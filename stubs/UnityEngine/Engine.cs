@@ -18,7 +18,6 @@ namespace UnityEngine
         static bool g_loading;
 
         public static bool Loading { get { return g_loading; } }
-        public static int frameCount { get; private set; }
 
         internal static void Register(GameObject go) { g_objects.Add(go); }
         internal static void RegisterBehaviour(MonoBehaviour mb) { g_behaviours.Add(mb); }
@@ -42,7 +41,6 @@ namespace UnityEngine
         {
             float dt = 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60);
             Time.BeginFrame(dt);
-            frameCount++;
             foreach (MonoBehaviour mb in Live())
             {
                 if (!mb.m_started && mb.m_awoken)
@@ -252,7 +250,7 @@ namespace UnityEngine
             foreach (KeyValuePair<Component, Component> p in pairs) p.Value.OnCloned(p.Key);
             if (place != null) place(copy.transform);
             g_loading = loading;
-            if (copy.live) 
+            if (copy.live)
             {
                 List<GameObject> list = new List<GameObject>();
                 copy.CollectLive(list);
@@ -332,7 +330,6 @@ namespace UnityEngine
             g_pendingDestroy.Clear();
             g_fixedAccum = 0f;
             g_loading = false;
-            frameCount = 0;
         }
 
         internal static IEnumerable<GameObject> Objects { get { return g_objects; } }
