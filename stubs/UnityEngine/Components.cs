@@ -87,17 +87,15 @@ namespace UnityEngine
         static Dictionary<string, object> g_globals = new Dictionary<string, object>();
         public static void SetGlobalVector(string name, Vector4 value) { g_globals[name] = value; }
         public static void SetGlobalTexture(string name, Texture value) { g_globals[name] = value; }
-        public static object GetGlobal(string name) { object v; return g_globals.TryGetValue(name, out v) ? v : null; }
     }
 
     public class ParticleSystem : Component
     {
         public bool loop;
         public bool isPlaying { get; private set; }
-        public int particleCount { get; private set; }
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
-        public void Emit(int count) { particleCount += count; }
+        public void Emit(int count) { }
         public EmissionModule emission { get { return new EmissionModule(this); } }
 
         internal bool m_emissionEnabled = true;
