@@ -45,6 +45,8 @@ public static class Program
         return 0;
     }
 
+    static bool g_background;
+
     /// <summary>Carries out one command; returns what it prints.</summary>
     public static string Run(SceneBuilder.Scene scene, string line)
     {
@@ -52,7 +54,8 @@ public static class Program
         switch (words[0])
         {
             case "wait":
-                Engine.RunSeconds(float.Parse(words[1], CultureInfo.InvariantCulture));
+                // A phone runs no frames while the app is in the background.
+                if (!g_background) Engine.RunSeconds(float.Parse(words[1], CultureInfo.InvariantCulture));
                 break;
             case "key":
                 Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
@@ -72,9 +75,11 @@ public static class Program
             case "show":
                 return Show(scene);
             case "background":
+                g_background = true;
                 Engine.SendApplicationPause(true);
                 break;
             case "foreground":
+                g_background = false;
                 Engine.SendApplicationPause(false);
                 break;
             default:

@@ -17,7 +17,7 @@ public class SceneTests
             // The stadium's crowd, flags and defenders come with the second level.
             g.StartLevelRun();
             g.gm.PlayNextLevel();
-            g.Wait(1f);
+            g.Wait(4f);
 
             Renderer flags = g.scene.track.m_sceneries[2].m_background.transform.Find("Flags").GetComponent<Renderer>();
             Assert.Same(g.gm.getSelectedCountry().m_flag, flags.material.GetTexture("_MainTex"));
@@ -25,16 +25,31 @@ public class SceneTests
             Renderer horizon = g.scene.track.m_sceneries[2].m_background.transform.Find("Horizon").GetComponent<Renderer>();
             Assert.True(horizon.material.GetTextureOffset("_MainTex").x > 0f);
 
-            bool crowdUp = false, defenderColoured = false;
+            // Every crowd piece and bonus laid during the level stands at its place, and each
+            // defender owns his materials.
+            int crowds = 0, bonuses = 0;
+            System.Collections.Generic.HashSet<float> skins = new System.Collections.Generic.HashSet<float>();
             foreach (ControlBlock b in TestGame.Get<System.Collections.Generic.List<ControlBlock>>(g.scene.track, "m_track"))
             {
                 foreach (AnimCrowd c in b.GetComponentsInChildren<AnimCrowd>())
-                    crowdUp |= c.transform.localPosition.y > 1f && c.transform.localPosition.y <= 1.25f;
+                {
+                    Assert.InRange(c.transform.localPosition.y, 1f, 1.25f);
+                    Assert.Equal(9f, Mathf.Abs(c.transform.localPosition.x));
+                    crowds++;
+                }
                 foreach (DefendersColors d in b.GetComponentsInChildren<DefendersColors>())
-                    defenderColoured |= d.m_modelsBody.materials[0].GetColor("_Color") == g.gm.getSelectedCountry().m_colorShirt;
+                {
+                    Assert.True(d.m_modelsBody.materials[0].GetColor("_Color") == g.gm.getSelectedCountry().m_colorShirt);
+                    skins.Add(d.m_modelsBody.materials[3].GetColor("_Color").r);
+                }
+                foreach (ControlCollectible c in b.GetComponentsInChildren<ControlCollectible>())
+                {
+                    Assert.Equal(Vector3.one, c.m_visual.localScale);
+                    bonuses++;
+                }
             }
-            Assert.True(crowdUp);
-            Assert.True(defenderColoured);
+            Assert.True(crowds > 0 && bonuses > 0);
+            Assert.True(skins.Count > 1);
 
             UITexture pattern = g.Find("CommonBackground/Pattern").GetComponent<UITexture>();
             g.Do("click buttonSettings", "click buttonPauseHome");

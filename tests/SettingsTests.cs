@@ -87,9 +87,11 @@ public class SettingsTests
         {
             g.StartLevelRun();
             g.save.Stars = 1234;
-            g.Do("background");
+            float points = g.gm.m_distPoints;
+            g.Do("background", "wait 5");
             Assert.Equal(1234, PlayerPrefs.GetInt("PlayerStars", 0));
             g.Do("foreground");
+            Assert.Equal(points, g.gm.m_distPoints);
             Engine.Frame();
             Assert.Contains("pause=Pause", g.Show());
             Assert.Equal(0f, Time.timeScale);

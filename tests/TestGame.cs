@@ -102,7 +102,7 @@ public class TestGame : IDisposable
         if (g_initial == null)
         {
             g_initial = new System.Collections.Generic.List<Tuple<FieldInfo, object>>();
-            foreach (Assembly assembly in new Assembly[] { typeof(GameManager).Assembly, typeof(Engine).Assembly })
+            foreach (Assembly assembly in new Assembly[] { typeof(GameManager).Assembly, typeof(Engine).Assembly, typeof(Program).Assembly })
             {
                 foreach (Type type in assembly.GetTypes())
                 {

@@ -58,6 +58,12 @@ namespace UnityEngine
     {
         Dictionary<string, object> m_values = new Dictionary<string, object>();
         public Material(string name) { this.name = name; }
+        /// <summary>An instance of another material: its values copied, its name marked as Unity marks it.</summary>
+        public Material(Material source)
+        {
+            name = source.name + " (Instance)";
+            m_values = new Dictionary<string, object>(source.m_values);
+        }
         public Texture mainTexture
         {
             get { return GetTexture("_MainTex"); }
@@ -76,9 +82,10 @@ namespace UnityEngine
         public bool enabled = true;
         public Material[] materials = new Material[] { new Material("Default") };
         public Material material { get { return materials[0]; } set { materials[0] = value; } }
+        // A copy's renderer owns instances of its materials, as Unity's copies do.
         internal override void OnCloned(Component original)
         {
-            materials = (Material[])materials.Clone();
+            materials = System.Array.ConvertAll(materials, m => new Material(m));
         }
     }
 

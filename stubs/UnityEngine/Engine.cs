@@ -41,31 +41,35 @@ namespace UnityEngine
         {
             float dt = 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60);
             Time.BeginFrame(dt);
-            foreach (MonoBehaviour mb in Live())
-            {
-                if (!mb.m_started && mb.m_awoken)
-                {
-                    mb.m_started = true;
-                    Call(mb, "Start", null);
-                }
-            }
+            foreach (MonoBehaviour mb in Live()) Started(mb);
             g_fixedAccum += Time.deltaTime;
             while (g_fixedAccum >= Time.fixedDeltaTime && Time.timeScale > 0f)
             {
                 g_fixedAccum -= Time.fixedDeltaTime;
                 Time.m_inFixed = true;
-                foreach (MonoBehaviour mb in Live()) Call(mb, "FixedUpdate", null);
+                foreach (MonoBehaviour mb in Live()) Call(Started(mb), "FixedUpdate", null);
                 Physics.Step();
                 Time.m_inFixed = false;
             }
-            foreach (MonoBehaviour mb in Live()) Call(mb, "Update", null);
+            foreach (MonoBehaviour mb in Live()) Call(Started(mb), "Update", null);
             RunInvokes();
             RunCoroutines();
             Animation.StepAll(Time.deltaTime);
-            foreach (MonoBehaviour mb in Live()) Call(mb, "LateUpdate", null);
+            foreach (MonoBehaviour mb in Live()) Call(Started(mb), "LateUpdate", null);
             LeanTween.Step(Time.unscaledDeltaTime);
             EndOfFrame();
             Input.EndFrame();
+        }
+
+        // Start runs once, before the script's first update, whenever the script was made.
+        static MonoBehaviour Started(MonoBehaviour mb)
+        {
+            if (!mb.m_started)
+            {
+                mb.m_started = true;
+                Call(mb, "Start", null);
+            }
+            return mb;
         }
 
         public static void RunSeconds(float seconds)
