@@ -48,6 +48,11 @@ public class LevelTests
         {
             g.Do("click buttonStartPlay", "click buttonStartGame");
             Assert.True(g.WaitFor(() => g.gm.m_ballMode, 40f));
+            // The ball reaches the Jump_detector a lane to the right, so the keeper dives there;
+            // steered back to the centre after it, the ball scores.
+            g.Do("swipe 180 0");
+            Assert.True(g.WaitFor(() => Keeper(g).m_goalKeeperAnim.IsPlaying("Goal_left"), 5f));
+            g.Do("swipe -180 0");
             Assert.True(g.WaitFor(() => g.gm.m_camGoalKeeper || g.ui.m_state == GameState.LevelTransition, 10f));
             Assert.Equal(GameState.LevelTransition, g.ui.m_state);
             Assert.Equal(6, g.save.Balls);
@@ -70,25 +75,34 @@ public class LevelTests
         }
     }
 
+    static ControlObstacleGoalKeeper Keeper(TestGame g)
+    {
+        foreach (ControlBlock b in TestGame.Get<System.Collections.Generic.List<ControlBlock>>(g.scene.track, "m_track"))
+            foreach (ControlObstacleGoalKeeper k in b.GetComponentsInChildren<ControlObstacleGoalKeeper>()) return k;
+        return null;
+    }
+
     [Fact]
-    public void TheGoalkeeperDivesTowardTheBall()
+    public void TheGoalkeeperDivesWhereTheBallIsAndSavesABallThatKeepsItsLane()
     {
         using (TestGame g = new TestGame())
         {
             g.StartLevelRun();
-            GameObject block = g.scene.track.m_sceneries[1].m_endBlocks[1];
-            GameObject goal = ObjectPool.instance.CreateObject(block, new Vector3(0, 0, 200), Quaternion.identity);
-            ControlObstacleGoalKeeper keeper = goal.GetComponentsInChildren<ControlObstacleGoalKeeper>()[0];
-            g.gm.m_ball.m_playerTgtPos = new Vector2(1f, 0f);
-            goal.BroadcastMessage("GoalKeeperJump");
-            Engine.Frame();
-            Assert.True(keeper.m_goalKeeperAnim.IsPlaying("Goal_left"));
+            Assert.True(g.WaitFor(() => g.gm.m_ballMode, 60f));
+            g.Do("swipe 180 0");
+            Assert.True(g.WaitFor(() => Keeper(g) != null && Keeper(g).m_goalKeeperAnim.IsPlaying("Goal_left"), 5f));
+            Assert.True(g.WaitFor(() => g.gm.m_camGoalKeeper, 3f));
+            g.Wait(2.1f);
+            Assert.Equal(GameState.Continue, g.ui.m_state);
+
+            // A ball left of him at the detector, or a low one, makes him dive there.
+            ControlObstacleGoalKeeper keeper = Keeper(g);
             g.gm.m_ball.m_playerTgtPos = new Vector2(-1f, 0f);
-            goal.BroadcastMessage("GoalKeeperJump");
+            keeper.GoalKeeperJump();
             Engine.Frame();
             Assert.True(keeper.m_goalKeeperAnim.IsPlaying("Goal_right"));
             g.gm.m_ball.m_playerTgtPos = new Vector2(0f, -1f);
-            goal.BroadcastMessage("GoalKeeperJump");
+            keeper.GoalKeeperJump();
             Engine.Frame();
             Assert.True(keeper.m_goalKeeperAnim.IsPlaying("Goal_low"));
         }

@@ -47,6 +47,38 @@ public class RunTests
         }
     }
 
+    // Presses the key, then puts the obstacle where the runner is while the clip plays; true when
+    // the run goes on.
+    static bool Passes(TestGame g, string key, bool bar)
+    {
+        Transform p = g.gm.m_player.transform;
+        g.Wait(0.5f);
+        g.Do(key);
+        g.Wait(0.2f);
+        GameObject obstacle = bar ? g.Bar(p.position) : g.Hurdle(p.position);
+        g.Wait(0.1f);
+        ObjectPool.instance.DisposeObject(obstacle);
+        return g.gm.m_playState == PlayState.Playing;
+    }
+
+    // The jump and slide clips move the runner's body: a hurdle is cleared by a jump only, a bar
+    // passed under by a slide only.
+    [Fact]
+    public void AJumpClearsAHurdleAndASlidePassesUnderABarButNotTheOtherWayRound()
+    {
+        using (TestGame g = new TestGame())
+        {
+            g.StartLevelRun();
+            Assert.True(Passes(g, "key UpArrow", false));
+            Assert.True(Passes(g, "key DownArrow", true));
+            Assert.False(Passes(g, "key DownArrow", false));
+            g.Wait(2.1f);
+            g.Do("click buttonContinueYes");
+            Assert.Equal(PlayState.Playing, g.gm.m_playState);
+            Assert.False(Passes(g, "key UpArrow", true));
+        }
+    }
+
     [Fact]
     public void ABlockedSideHoldsThePressForAQuarterSecond()
     {

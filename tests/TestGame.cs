@@ -77,10 +77,12 @@ public class TestGame : IDisposable
         WaitFor(() => !gm.m_player.m_startAnim, 2f);
     }
 
-    /// <summary>Places a hurdle from the track's prefabs at a point, as the track would.</summary>
-    public GameObject Hurdle(Vector3 at)
+    /// <summary>Places a hurdle (low) or a bar (high) from the track's prefabs at a point, as the track would.</summary>
+    public GameObject Hurdle(Vector3 at) { return Obstacle(0, at); }
+    public GameObject Bar(Vector3 at) { return Obstacle(1, at); }
+    GameObject Obstacle(int index, Vector3 at)
     {
-        GameObject prefab = scene.track.m_sceneries[1].m_midBlocks[0].GetComponent<ControlBlock>().m_validObstacles[0];
+        GameObject prefab = scene.track.m_sceneries[1].m_midBlocks[0].GetComponent<ControlBlock>().m_validObstacles[index];
         return ObjectPool.instance.CreateObject(prefab, at, Quaternion.identity);
     }
 

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (not rebuilt): cameras, audio, renderers, particles and animation
-// keep their state only; nothing is drawn or heard. Animation clips run for their length.
+// keep their state only; nothing is drawn or heard. Animation clips run for their length; a clip
+// may carry a curve that moves the box collider on the Animation's own object while it plays.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -126,6 +127,8 @@ namespace UnityEngine
         public bool loop;
         internal float m_time;
         internal bool m_playing;
+        internal Vector3 m_offset;
+        internal AnimationCurve m_weight;
         public static implicit operator bool(AnimationState s) { return s != null; }
     }
 
@@ -133,6 +136,7 @@ namespace UnityEngine
     {
         static List<Animation> g_all = new List<Animation>();
         Dictionary<string, AnimationState> m_states = new Dictionary<string, AnimationState>();
+        Vector3 m_applied;
         public string clip;
 
         internal override void OnAdded() { g_all.Add(this); }
@@ -140,7 +144,7 @@ namespace UnityEngine
         {
             Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
             foreach (KeyValuePair<string, AnimationState> p in m_states)
-                states[p.Key] = new AnimationState { name = p.Value.name, length = p.Value.length, speed = p.Value.speed, loop = p.Value.loop };
+                states[p.Key] = new AnimationState { name = p.Value.name, length = p.Value.length, speed = p.Value.speed, loop = p.Value.loop, m_offset = p.Value.m_offset, m_weight = p.Value.m_weight };
             m_states = states;
             g_all.Add(this);
         }
@@ -150,6 +154,29 @@ namespace UnityEngine
         {
             m_states[name] = new AnimationState { name = name, length = length, loop = loop };
             if (clip == null) clip = name;
+        }
+
+        /// <summary>
+        /// Scene set-up: while the clip plays, the box collider on this object is moved by offset
+        /// times the curve at the clip's time (Unity's clips can animate a collider's centre).
+        /// </summary>
+        public void AddCurve(string name, Vector3 offset, AnimationCurve weight)
+        {
+            m_states[name].m_offset = offset;
+            m_states[name].m_weight = weight;
+        }
+
+        // Moves the box by what the playing clips give now, less what they gave before.
+        void Apply()
+        {
+            Vector3 offset = Vector3.zero;
+            foreach (AnimationState s in m_states.Values)
+            {
+                if (s.m_playing && s.m_weight != null) offset = offset + s.m_offset * s.m_weight.Evaluate(s.m_time);
+            }
+            BoxCollider box = GetComponent<BoxCollider>();
+            if (box != null) box.center = box.center - m_applied + offset;
+            m_applied = offset;
         }
 
         public AnimationState this[string name]
@@ -165,6 +192,7 @@ namespace UnityEngine
             foreach (AnimationState o in m_states.Values) if (o != s) o.m_playing = false;
             if (!s.m_playing) s.m_time = 0f;
             s.m_playing = true;
+            Apply();
             return true;
         }
         public void Stop()
@@ -174,6 +202,7 @@ namespace UnityEngine
                 s.m_playing = false;
                 s.m_time = 0f;
             }
+            Apply();
         }
         public bool IsPlaying(string name)
         {
@@ -193,6 +222,7 @@ namespace UnityEngine
                     s.m_time += dt * s.speed;
                     if (s.m_time >= s.length) s.m_playing = false;
                 }
+                a.Apply();
             }
         }
     }
