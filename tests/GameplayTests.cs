@@ -9,9 +9,15 @@ public class GameplayTests
     {
         using (TestGame g = new TestGame())
         {
-            g.StartLevelRun();
+            g.save.ShowTutorial = false;
+            g.Do("click buttonStartPlay");
+            Assert.Contains("  labelMission0: Jump 3 times: 0/3\n  labelMission1: Slide 3 times: 0/3\n  labelMission2: Collect 20 stars: 0/20\n", g.Show());
+            g.Do("click buttonStartGame");
+            g.WaitFor(() => !g.gm.m_player.m_startAnim, 2f);
+            UILabel first = g.Find("Screen_Missions/labelMission0").GetComponent<UILabel>();
             for (int i = 0; i < 3; i++)
             {
+                if (i == 2) Assert.Equal("Jump 3 times: 2/3", first.text);
                 g.Do("key UpArrow");
                 g.Wait(0.7f);
                 g.Do("key DownArrow");
@@ -20,6 +26,7 @@ public class GameplayTests
             Assert.Equal(0, Missions.instance.level);
             g.gm.AddStar(20);
             Assert.Equal(1, Missions.instance.level);
+            Assert.Equal("Collect 150 stars: 0/150", first.text);
             Assert.Equal(1, PlayerPrefs.GetInt("MissionLevel", 0));
             Assert.Equal(0, PlayerPrefs.GetInt("Mission" + (int)MissionType.Jump, -1));
             Assert.Contains("missions=1", g.Show());
@@ -52,6 +59,16 @@ public class GameplayTests
             Missions reloaded = new Missions();
             reloaded.Init();
             Assert.Equal(2, reloaded.level);
+
+            // Every goal of the table is an event the game reports in play: reporting them all
+            // passes every mission level.
+            MissionType[] reported = { MissionType.CollectStars, MissionType.CollectStarsMagnet, MissionType.Slide, MissionType.Jump,
+                MissionType.Stumble, MissionType.GetBronze, MissionType.GetSilver, MissionType.GetGold, MissionType.GetGoldenBall,
+                MissionType.GetGoldenBoots, MissionType.SpendStars, MissionType.Score, MissionType.GetPowerUp, MissionType.Superdash,
+                MissionType.MagnetTimeLevel, MissionType.SuperKick };
+            for (int level = 2; level < 6; level++)
+                foreach (MissionType type in reported) reloaded.OnChangeState(100000, type, true);
+            Assert.Equal(6, reloaded.level);
         }
     }
 

@@ -9,6 +9,10 @@ public static class Localization
     static Dictionary<string, string[]> g_table;
     static string g_language = "English";
 
+    public delegate void OnLocalizeNotification();
+    /// <summary>Called when the language changes.</summary>
+    public static OnLocalizeNotification onLocalize;
+
     public static string language
     {
         get { return g_language; }
@@ -16,6 +20,7 @@ public static class Localization
         {
             g_language = value;
             UILocalize.RefreshAll();
+            if (onLocalize != null) onLocalize();
         }
     }
 
