@@ -38,10 +38,10 @@ public class ControlObstacle : MyMonoBehaviour
 				transform.position = new Vector3((lane + half - 0.5f) * laneWidth, transform.position.y, transform.position.z);
 				break;
 			case LaneAlignment.Left:
-				transform.position = new Vector3((minLane + half) * laneWidth, transform.position.y, transform.position.z);
+				transform.position = new Vector3((minLane + half - 0.5f) * laneWidth, transform.position.y, transform.position.z);
 				break;
 			case LaneAlignment.Right:
-				transform.position = new Vector3((maxLane - half) * laneWidth, transform.position.y, transform.position.z);
+				transform.position = new Vector3((maxLane - half + 0.5f) * laneWidth, transform.position.y, transform.position.z);
 				break;
 		}
 	}

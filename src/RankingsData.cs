@@ -108,10 +108,12 @@ public class RankedPlayer
         WWW imageRequest = new WWW("http://graph.facebook.com/" + m_id + "/picture" + (m_isMyself ? "?width=100&height=100" : string.Empty));
         yield return imageRequest;
 
-        if (string.IsNullOrEmpty(imageRequest.error) && imageRequest.texture.width >= 32 && imageRequest.texture.height >= 32)
+        // Each read of texture makes a new texture, so it is read once.
+        Texture2D picture = imageRequest.texture;
+        if (string.IsNullOrEmpty(imageRequest.error) && picture.width >= 32 && picture.height >= 32)
         {
             // Got image
-            m_picture = imageRequest.texture;
+            m_picture = picture;
         }
     }
 
@@ -388,7 +390,7 @@ public static class g_RankingsData
 			case RankingsState.RankingsReady:
 
 				// Periodically update
-				if (m_refreshInfoTimer > 0)
+				if (m_refreshInfoTimer > 0 || m_refreshInfoEnabled)
 				{
 					m_refreshInfoTimer -= Time.deltaTime;
 

@@ -199,9 +199,9 @@ public class SaveGamePlayer
 			
 			m_colorDetails = value;
 			
-			if (onColorShirtChange != null)
+			if (onColorDetailsChange != null)
 			{
-				onColorShirtChange();
+				onColorDetailsChange();
 			}
 		}
 	}

@@ -31,6 +31,7 @@ public class UIAchievementSelector : MyMonoBehaviour
     {
         if (g_Savegame.m_playerSG.HaveAchievements())
         {
+            gameObject.SetActive(true);
             // An index outside 0 to 4 throws; a missing child just skips centring.
             Transform trans = FindTransform(m_achName[g_Savegame.m_playerSG.m_newAchievement], transform);
             if (trans)
@@ -55,8 +56,8 @@ public class UIAchievementSelector : MyMonoBehaviour
 
             if (ua != null)
             {
-                // centeredObject can be null before centring finishes, which would throw here.
-                if (m_centerOnChild.centeredObject.transform == tr)
+                // centeredObject is null before centring finishes; every entry is then shown small.
+                if (m_centerOnChild.centeredObject && m_centerOnChild.centeredObject.transform == tr)
                 {
                     // Centred entry is shown larger: fonts 96/256 and full scale, against 72/192
                     // and 0.75 for the rest.

@@ -308,7 +308,7 @@ public class UIManager : MyMonoBehaviour
 			}
 			else
 			{
-				if (this.Panel_AchievementsGO)
+				if (this.Panel_AchievementsGO == null)
 				{
 					this.Panel_AchievementsGO = this.FindTransform("Panel_Achievements", this.currScreenStart).gameObject;
 				}
@@ -2305,6 +2305,7 @@ public class UIManager : MyMonoBehaviour
 		else if (this.m_state == GameState.InGameHUD)
 		{
 			this.EnterPauseState(PauseState.Pause);
+			this.m_settingsDialogIsOpen = true;
 		}
 	}
 

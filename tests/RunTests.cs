@@ -146,6 +146,15 @@ public class RunTests
             foreach (ControlBlock b in blocks)
                 foreach (ControlObstacle o in b.GetComponentsInChildren<ControlObstacle>())
                     Assert.True(Mathf.Abs(o.transform.position.x) > 1f || o is ControlObstacleGoalKeeper, o.name);
+            // An obstacle aligned to an edge stands on that edge's lane.
+            ControlObstacle edge = g.Hurdle(Vector3.zero).GetComponent<ControlObstacle>();
+            edge.m_laneAlignment = LaneAlignment.Left;
+            edge.InitLanePositioning(g.scene.track.m_minLane, g.scene.track.m_maxLane, g.scene.track.m_laneWidth);
+            Assert.Equal(-5f, edge.transform.position.x);
+            edge.m_laneAlignment = LaneAlignment.Right;
+            edge.InitLanePositioning(g.scene.track.m_minLane, g.scene.track.m_maxLane, g.scene.track.m_laneWidth);
+            Assert.Equal(5f, edge.transform.position.x);
+            ObjectPool.instance.DisposeObject(edge.gameObject);
             float speed = g.scene.track.GetSpeedMetersPerSec();
             g.Wait(3f);
             Assert.True(g.scene.track.GetSpeedMetersPerSec() > speed);
