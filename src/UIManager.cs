@@ -25,7 +25,7 @@ public class UIManager : MyMonoBehaviour
 		switch (this.m_pauseState)
 		{
 		case PauseState.Pause:
-			this.SetVisibility(UIManager.spauseCommonnackground, true);
+			this.SetVisibility(UIManager.screenpauseCommonBackground, true);
 			if (this.currScreenPause == null)
 			{
 				this.currScreenPause = this.FindTransform("Screen_Pause", this.m_rootTransform);
@@ -65,7 +65,7 @@ public class UIManager : MyMonoBehaviour
 			MyMonoBehaviour.m_manager.PauseGame();
 			break;
 		case PauseState.Settings:
-			this.SetVisibility(UIManager.spauseCommonnackground, true);
+			this.SetVisibility(UIManager.screenpauseCommonBackground, true);
 			if (this.currScreenPause == null)
 			{
 				this.currScreenPause = this.FindTransform("Screen_Pause", this.m_rootTransform);
@@ -91,7 +91,7 @@ public class UIManager : MyMonoBehaviour
 			this.buttonSoundUIToggle.value = !g_Savegame.m_playerSG.SoundMute;
 			break;
 		case PauseState.Credits:
-			this.SetVisibility(UIManager.creditsCommonnackground, true);
+			this.SetVisibility(UIManager.screencreditsCommonBackground, true);
 			if (this.currScreenCredits == null)
 			{
 				this.currScreenCredits = this.FindTransform("Screen_Credits", this.m_rootTransform);
@@ -115,7 +115,7 @@ public class UIManager : MyMonoBehaviour
 		switch (this.m_pauseState)
 		{
 		case PauseState.Pause:
-			this.SetVisibility(UIManager.spauseCommonnackground, false);
+			this.SetVisibility(UIManager.screenpauseCommonBackground, false);
 			if (this.currScreenPause == null)
 			{
 				this.currScreenPause = this.FindTransform("Screen_Pause", this.m_rootTransform);
@@ -123,7 +123,7 @@ public class UIManager : MyMonoBehaviour
 			UIManager.SetEnabledButtons(this.currScreenPause, false);
 			break;
 		case PauseState.Settings:
-			this.SetVisibility(UIManager.spauseCommonnackground, false);
+			this.SetVisibility(UIManager.screenpauseCommonBackground, false);
 			if (this.currScreenPause == null)
 			{
 				this.currScreenPause = this.FindTransform("Screen_Pause", this.m_rootTransform);
@@ -135,7 +135,7 @@ public class UIManager : MyMonoBehaviour
 			UIManager.SetEnabledButtons(this.currScreenPause, false);
 			break;
 		case PauseState.Credits:
-			this.SetVisibility(UIManager.creditsCommonnackground, false);
+			this.SetVisibility(UIManager.screencreditsCommonBackground, false);
 			if (this.currScreenCredits == null)
 			{
 				this.currScreenCredits = this.FindTransform("Screen_Credits", this.m_rootTransform);
@@ -240,7 +240,7 @@ public class UIManager : MyMonoBehaviour
 		switch (this.m_state)
 		{
 		case GameState.MainMenu:
-			this.SetVisibility(UIManager.startR10Commonnackground, true);
+			this.SetVisibility(UIManager.screenstartScreenR10CommonBackground, true);
 			if (this.currScreenStart == null)
 			{
 				this.currScreenStart = this.FindTransform("Screen_Start", this.m_rootTransform);
@@ -324,7 +324,7 @@ public class UIManager : MyMonoBehaviour
 			break;
 		case GameState.InGameHUD:
 			MyMonoBehaviour.m_manager.HideAds();
-			this.SetVisibility(UIManager.screeningame, true);
+			this.SetVisibility(UIManager.screenInGame, true);
 			if (this.currScreenInGame == null)
 			{
 				this.currScreenInGame = this.FindTransform("Screen_InGame", this.m_rootTransform);
@@ -386,7 +386,7 @@ public class UIManager : MyMonoBehaviour
 			}
 			break;
 		case GameState.Continue:
-			this.SetVisibility(UIManager.scoreenContinueCommonbackground, true);
+			this.SetVisibility(UIManager.screencontinueCommonBackground, true);
 			if (this.currScreenContinue == null)
 			{
 				this.currScreenContinue = this.FindTransform("Screen_Continue", this.m_rootTransform);
@@ -429,7 +429,7 @@ public class UIManager : MyMonoBehaviour
 		case GameState.Results:
 			MyMonoBehaviour.m_manager.ShowAds();
 			this.SendLevelScore((int)MyMonoBehaviour.m_manager.m_distPoints + MyMonoBehaviour.m_manager.m_stars);
-			this.SetVisibility(UIManager.screenresultCommonbackground, true);
+			this.SetVisibility(UIManager.screenresultsCommonBackground, true);
 			if (this.currScreenResults == null)
 			{
 				this.currScreenResults = this.FindTransform("Screen_Results", this.m_rootTransform);
@@ -490,7 +490,7 @@ public class UIManager : MyMonoBehaviour
 			}
 			break;
 		case GameState.Rankings:
-			this.SetVisibility(UIManager.screenrankingCommonbackground, true);
+			this.SetVisibility(UIManager.screenrankingsCommonBackground, true);
 			if (this.currScreenRankings == null)
 			{
 				this.currScreenRankings = this.FindTransform("Screen_Rankings", this.m_rootTransform);
@@ -499,7 +499,7 @@ public class UIManager : MyMonoBehaviour
 			this.FillFacebookPlayersList(g_RankingsData.GetGameRanking(), this.m_panelRankingsGrid, this.m_FBPlayerTabPrefab);
 			break;
 		case GameState.Upgrade:
-			this.SetVisibility(UIManager.screenupgradeCommonbackground, true);
+			this.SetVisibility(UIManager.screenupgradeCommonBackground, true);
 			if (this.currScreenUpgrade == null)
 			{
 				this.currScreenUpgrade = this.FindTransform("Screen_Upgrade", this.m_rootTransform);
@@ -2542,7 +2542,7 @@ public class UIManager : MyMonoBehaviour
 	[HideInInspector]
 	public static GameState m_startState = GameState.MainMenu;
 
-	private static string[] spauseCommonnackground = new string[]
+	private static string[] screenpauseCommonBackground = new string[]
 	{
 		"Screen_Pause",
 		"CommonBackground"
@@ -2556,7 +2556,7 @@ public class UIManager : MyMonoBehaviour
 
 	private UIToggle buttonSoundUIToggle;
 
-	private static string[] creditsCommonnackground = new string[]
+	private static string[] screencreditsCommonBackground = new string[]
 	{
 		"Screen_Credits",
 		"CommonBackground"
@@ -2564,27 +2564,9 @@ public class UIManager : MyMonoBehaviour
 
 	private Transform currScreenCredits;
 
-	private static string[] startR10Commonnackground = new string[]
-	{
-		"Screen_Start",
-		"Screen_R10",
-		"CommonBackground"
-	};
-
 	private Transform currScreenStart;
 
-	private static string[] screeningame = new string[]
-	{
-		"Screen_InGame"
-	};
-
 	private Transform currScreenInGame;
-
-	private static string[] scoreenContinueCommonbackground = new string[]
-	{
-		"Screen_Continue",
-		"CommonBackground"
-	};
 
 	private Transform currScreenContinue;
 
@@ -2600,27 +2582,9 @@ public class UIManager : MyMonoBehaviour
 
 	private UILabel LabelScoreUI;
 
-	private static string[] screenresultCommonbackground = new string[]
-	{
-		"Screen_Results",
-		"CommonBackground"
-	};
-
 	private Transform currScreenResults;
 
-	private static string[] screenrankingCommonbackground = new string[]
-	{
-		"Screen_Rankings",
-		"CommonBackground"
-	};
-
 	private Transform currScreenRankings;
-
-	private static string[] screenupgradeCommonbackground = new string[]
-	{
-		"Screen_Upgrade",
-		"CommonBackground"
-	};
 
 	private Transform currScreenUpgrade;
 
