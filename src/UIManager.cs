@@ -260,13 +260,11 @@ public class UIManager : MyMonoBehaviour
 				{
 					NGUITools.SetActive(this.Panel_AchievementsGO, true);
 				}
-				Transform[] array = this.m_UIAchievement;
-				for (int i = 0; i < array.Length; i++)
+				foreach (Transform achievement in this.m_UIAchievement)
 				{
-					Transform transform = array[i];
-					if (!transform.gameObject.activeSelf)
+					if (!achievement.gameObject.activeSelf)
 					{
-						NGUITools.SetActive(transform.gameObject, true);
+						NGUITools.SetActive(achievement.gameObject, true);
 					}
 				}
 				// Only the first m_maxAchievementsType slots are filled, so m_UIAchievement needs
@@ -275,19 +273,19 @@ public class UIManager : MyMonoBehaviour
 				for (int j = 0; j < g_Savegame.m_maxAchievementsType; j++)
 				{
 					UIAchievement component = this.m_UIAchievement[j].GetComponent<UIAchievement>();
-					int num = g_Savegame.m_playerSG.m_achievements[j];
-					if (num > 0)
+					int count = g_Savegame.m_playerSG.m_achievements[j];
+					if (count > 0)
 					{
 						if (!component.model.gameObject.activeSelf)
 						{
 							NGUITools.SetActive(component.model.gameObject, true);
 						}
-						NGUITools.SetActive(component.label.gameObject, (num <= 1) ? false : true);
+						NGUITools.SetActive(component.label.gameObject, count > 1);
 						if (component.interrogation.gameObject.activeSelf)
 						{
 							NGUITools.SetActive(component.interrogation.gameObject, false);
 						}
-						component.label.text = "x" + num.ToString();
+						component.label.text = "x" + count.ToString();
 					}
 					else
 					{
@@ -365,12 +363,12 @@ public class UIManager : MyMonoBehaviour
 			}
 			if (MyMonoBehaviour.m_manager.m_levelCount > 0)
 			{
-				this.m_levelTitleLabel.GetComponent<UILabel>().text = Localization.Get("InGame_Level");
+				this.m_levelTitleLabel.text = Localization.Get("InGame_Level");
 				this.m_levelNumberLabel.text = MyMonoBehaviour.m_manager.m_levelCount.ToString();
 			}
 			else
 			{
-				this.m_levelTitleLabel.GetComponent<UILabel>().text = Localization.Get("InGame_TutorialName");
+				this.m_levelTitleLabel.text = Localization.Get("InGame_TutorialName");
 				this.m_levelNumberLabel.text = string.Empty;
 			}
 			this.m_levelNumber.alpha = 0f;
@@ -378,10 +376,8 @@ public class UIManager : MyMonoBehaviour
 			// The next motivator threshold is the multiple of 5000 strictly above the current
 			// score. A score of 12345 gives 15000; a score of exactly 10000 gives 15000.
 			this.m_motivatorActivePoint = (((int)MyMonoBehaviour.m_manager.m_distPoints + MyMonoBehaviour.m_manager.m_stars) / 5000 + 1) * 5000;
-			ButtonBalls[] array2 = this.balls;
-			for (int k = 0; k < array2.Length; k++)
+			foreach (ButtonBalls buttonBalls in this.balls)
 			{
-				ButtonBalls buttonBalls = array2[k];
 				buttonBalls.Init();
 			}
 			break;
@@ -456,8 +452,8 @@ public class UIManager : MyMonoBehaviour
 				{
 					NGUITools.SetActive(this.m_panelResultsGrid, true);
 				}
-				GameObject gameObject = this.FindTransform("PanelFBConnect", this.currScreenResults).gameObject;
-				NGUITools.SetActive(gameObject, false);
+				GameObject panelFBConnect = this.FindTransform("PanelFBConnect", this.currScreenResults).gameObject;
+				NGUITools.SetActive(panelFBConnect, false);
 				this.FillFacebookPlayersList(g_RankingsData.GetGameRanking(), this.m_panelResultsGrid, this.m_FBPlayerTabPrefab);
 			}
 			else
@@ -466,25 +462,25 @@ public class UIManager : MyMonoBehaviour
 				{
 					NGUITools.SetActive(this.m_panelResultsGrid, false);
 				}
-				GameObject gameObject2 = this.FindTransform("PanelFBConnect", this.currScreenResults).gameObject;
-				if (!gameObject2.activeSelf)
+				GameObject panelFBConnect = this.FindTransform("PanelFBConnect", this.currScreenResults).gameObject;
+				if (!panelFBConnect.activeSelf)
 				{
-					NGUITools.SetActive(gameObject2, true);
+					NGUITools.SetActive(panelFBConnect, true);
 				}
-				gameObject2.GetComponent<UIPanel>().SetDirty();
-				GameObject gameObject3 = this.FindTransform("buttonResultsFacebook", gameObject2.transform).FindChild("LabelStars").gameObject;
+				panelFBConnect.GetComponent<UIPanel>().SetDirty();
+				GameObject facebookStars = this.FindTransform("buttonResultsFacebook", panelFBConnect.transform).FindChild("LabelStars").gameObject;
 				// Stars next to the Facebook button are shown only to players who have never
 				// connected.
 				if (g_Savegame.m_playerSG.AlreadyConnectOnFB)
 				{
-					if (gameObject3.activeSelf)
+					if (facebookStars.activeSelf)
 					{
-						NGUITools.SetActive(gameObject3, false);
+						NGUITools.SetActive(facebookStars, false);
 					}
 				}
-				else if (!gameObject3.activeSelf)
+				else if (!facebookStars.activeSelf)
 				{
-					NGUITools.SetActive(gameObject3, true);
+					NGUITools.SetActive(facebookStars, true);
 				}
 				this.m_connectFBRankings = false;
 			}
@@ -545,23 +541,23 @@ public class UIManager : MyMonoBehaviour
 		case GameState.LevelTransition:
 		{
 			this.SetVisibility(UIManager.screenlevelcompleteScreenR10CommonBackground, true);
-			Transform transform2 = this.FindTransform("Screen_LevelComplete", this.m_rootTransform);
+			Transform screenLevelComplete = this.FindTransform("Screen_LevelComplete", this.m_rootTransform);
 			// A target of -1 stops the count in UpdateGameState until it is set to the distance
 			// below.
 			this.m_endOfLevelScoreValueCur = 0f;
 			this.m_endOfLevelScoreValueTgt = -1;
-			this.FindTransform("LabelScore", transform2).GetComponent<UILabel>().text = string.Empty;
-			this.FindTransform("LabelStars", transform2).GetComponent<UILabel>().text = string.Empty;
-			this.FindTransform("LabelDistance", transform2).GetComponent<UILabel>().text = string.Empty;
+			this.FindTransform("LabelScore", screenLevelComplete).GetComponent<UILabel>().text = string.Empty;
+			this.FindTransform("LabelStars", screenLevelComplete).GetComponent<UILabel>().text = string.Empty;
+			this.FindTransform("LabelDistance", screenLevelComplete).GetComponent<UILabel>().text = string.Empty;
 			if (MyMonoBehaviour.m_manager.m_levelCount > 0)
 			{
-				this.FindTransform("Container", transform2).FindChild("LabelTitle").GetComponent<UILabel>().text = Localization.Get("Complete_Title");
-				this.FindTransform("Container", transform2).FindChild("LabelLevel").GetComponent<UILabel>().text = "[b][i]" + MyMonoBehaviour.m_manager.m_levelCount.ToString() + "[/i][/b]";
+				this.FindTransform("Container", screenLevelComplete).FindChild("LabelTitle").GetComponent<UILabel>().text = Localization.Get("Complete_Title");
+				this.FindTransform("Container", screenLevelComplete).FindChild("LabelLevel").GetComponent<UILabel>().text = "[b][i]" + MyMonoBehaviour.m_manager.m_levelCount.ToString() + "[/i][/b]";
 			}
 			else
 			{
-				this.FindTransform("Container", transform2).FindChild("LabelTitle").GetComponent<UILabel>().text = Localization.Get("Tutorial_Title");
-				this.FindTransform("Container", transform2).FindChild("LabelLevel").GetComponent<UILabel>().text = string.Empty;
+				this.FindTransform("Container", screenLevelComplete).FindChild("LabelTitle").GetComponent<UILabel>().text = Localization.Get("Tutorial_Title");
+				this.FindTransform("Container", screenLevelComplete).FindChild("LabelLevel").GetComponent<UILabel>().text = string.Empty;
 			}
 			this.m_scoreState = ScoreState.Distance;
 			this.m_endOfLevelScoreValueTgt = (int)MyMonoBehaviour.m_manager.m_distPoints;
@@ -628,12 +624,12 @@ public class UIManager : MyMonoBehaviour
 			// The enum value is used as a zero-based index into m_AchievementsModels. The
 			// localization keys are one-based, so CUP_BRONZE at index 0 uses Achievements_Cup1 and
 			// Achievements_Desc1.
-			int num2 = (int)achievementType;
-			Transform transform3 = this.FindTransform("LabelName", this.m_AchievementsScreen);
-			Transform transform4 = this.FindTransform("LabelDescription", this.m_AchievementsScreen);
-			transform3.GetComponent<UILocalize>().key = "Achievements_Cup" + (num2 + 1);
-			transform4.GetComponent<UILocalize>().key = "Achievements_Desc" + (num2 + 1);
-			NGUITools.SetActive(this.m_AchievementsModels[num2].gameObject, true);
+			int index = (int)achievementType;
+			Transform labelName = this.FindTransform("LabelName", this.m_AchievementsScreen);
+			Transform labelDescription = this.FindTransform("LabelDescription", this.m_AchievementsScreen);
+			labelName.GetComponent<UILocalize>().key = "Achievements_Cup" + (index + 1);
+			labelDescription.GetComponent<UILocalize>().key = "Achievements_Desc" + (index + 1);
+			NGUITools.SetActive(this.m_AchievementsModels[index].gameObject, true);
 			// The trophy is stored in the save every time this state is entered, so entering it
 			// twice awards it twice.
 			g_Savegame.m_playerSG.AddAchievement(achievementType);
@@ -657,11 +653,9 @@ public class UIManager : MyMonoBehaviour
 		case GameState.MainMenu:
 			this.SetVisibility(UIManager.screenstartScreenR10CommonBackground, false);
 			UIManager.SetEnabledButtons(this.FindTransform("Screen_Start", this.m_rootTransform), false);
-			Transform[] array = this.m_UIAchievement;
-			for (int i = 0; i < array.Length; i++)
+			foreach (Transform achievement in this.m_UIAchievement)
 			{
-				Transform transform = array[i];
-				NGUITools.SetActive(transform.gameObject, false);
+				NGUITools.SetActive(achievement.gameObject, false);
 			}
 			break;
 		case GameState.InGameHUD:
@@ -707,21 +701,17 @@ public class UIManager : MyMonoBehaviour
 		case GameState.AchievementView:
 			this.SetVisibility(UIManager.screenachievementCommonBackground, false);
 			UIManager.SetEnabledButtons(this.m_AchievementsScreen, false);
-			array = this.m_AchievementsModels;
-			for (int i = 0; i < array.Length; i++)
+			foreach (Transform model in this.m_AchievementsModels)
 			{
-				Transform transform2 = array[i];
-				NGUITools.SetActive(transform2.gameObject, false);
+				NGUITools.SetActive(model.gameObject, false);
 			}
 			break;
 		case GameState.Missions:
 			this.SetVisibility(UIManager.screenMissionsCommonBackground, false);
 			UIManager.SetEnabledButtons(this.m_AchievementsScreen, false);
-			array = this.m_AchievementsModels;
-			for (int i = 0; i < array.Length; i++)
+			foreach (Transform model in this.m_AchievementsModels)
 			{
-				Transform transform3 = array[i];
-				NGUITools.SetActive(transform3.gameObject, false);
+				NGUITools.SetActive(model.gameObject, false);
 			}
 			break;
 		}
@@ -775,10 +765,10 @@ public class UIManager : MyMonoBehaviour
 				// Moves the threshold up by one step per trigger. A jump of more than 5000 in one
 				// frame triggers again on the following frames until the threshold catches up.
 				this.m_motivatorActivePoint += 5000;
-				// Random.Range with ints excludes the upper bound, so num is 1 to 6. This gives
+				// Random.Range with ints excludes the upper bound, so message is 1 to 6. This gives
 				// the keys Motivational_01 to Motivational_06.
-				int num = UnityEngine.Random.Range(1, 7);
-				this.m_Motivator.GetComponent<UILocalize>().key = "Motivational_0" + num;
+				int message = UnityEngine.Random.Range(1, 7);
+				this.m_Motivator.GetComponent<UILocalize>().key = "Motivational_0" + message;
 				if (!this.m_Motivator.gameObject.activeSelf)
 				{
 					NGUITools.SetActive(this.m_Motivator.gameObject, true);
@@ -832,11 +822,11 @@ public class UIManager : MyMonoBehaviour
 				g_Savegame.m_playerSG.Balls++;
 				this.EnterGameState(GameState.LevelTransition);
 			}
-			NGUITools.SetActive(this.m_tutUp, (MyMonoBehaviour.m_manager.m_track.m_curTutorialLegends == TutorialLegends.SwipeUp) ? true : false);
-			NGUITools.SetActive(this.m_tutDown, (MyMonoBehaviour.m_manager.m_track.m_curTutorialLegends == TutorialLegends.SwipeDown) ? true : false);
-			NGUITools.SetActive(this.m_tutLeft, (MyMonoBehaviour.m_manager.m_track.m_curTutorialLegends == TutorialLegends.SwipeLeftRight) ? true : false);
-			NGUITools.SetActive(this.m_tutRight, (MyMonoBehaviour.m_manager.m_track.m_curTutorialLegends == TutorialLegends.SwipeLeftRight) ? true : false);
-			NGUITools.SetActive(this.m_tutBall, (MyMonoBehaviour.m_manager.m_track.m_curTutorialLegends == TutorialLegends.ControlBall && MyMonoBehaviour.m_manager.m_ballMode) ? true : false);
+			NGUITools.SetActive(this.m_tutUp, MyMonoBehaviour.m_manager.m_track.m_curTutorialLegends == TutorialLegends.SwipeUp);
+			NGUITools.SetActive(this.m_tutDown, MyMonoBehaviour.m_manager.m_track.m_curTutorialLegends == TutorialLegends.SwipeDown);
+			NGUITools.SetActive(this.m_tutLeft, MyMonoBehaviour.m_manager.m_track.m_curTutorialLegends == TutorialLegends.SwipeLeftRight);
+			NGUITools.SetActive(this.m_tutRight, MyMonoBehaviour.m_manager.m_track.m_curTutorialLegends == TutorialLegends.SwipeLeftRight);
+			NGUITools.SetActive(this.m_tutBall, MyMonoBehaviour.m_manager.m_track.m_curTutorialLegends == TutorialLegends.ControlBall && MyMonoBehaviour.m_manager.m_ballMode);
 			break;
 		case GameState.Continue:
 			if ((Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.WindowsEditor) && Input.GetKeyDown(KeyCode.Escape))
@@ -895,11 +885,11 @@ public class UIManager : MyMonoBehaviour
 					{
 						NGUITools.SetActive(this.m_panelResultsGrid, true);
 						this.m_connectFBRankings = true;
-						if (this.goT == null)
+						if (this.panelFBConnectGO == null)
 						{
-							this.goT = this.FindTransform("PanelFBConnect", this.FindTransform("Screen_Results", this.m_rootTransform)).gameObject;
+							this.panelFBConnectGO = this.FindTransform("PanelFBConnect", this.FindTransform("Screen_Results", this.m_rootTransform)).gameObject;
 						}
-						NGUITools.SetActive(this.goT, false);
+						NGUITools.SetActive(this.panelFBConnectGO, false);
 						this.m_mayShareMyScore = true;
 						this.FillFacebookPlayersList(g_RankingsData.GetGameRanking(), this.m_panelResultsGrid, this.m_FBPlayerTabPrefab);
 					}
@@ -908,25 +898,25 @@ public class UIManager : MyMonoBehaviour
 				{
 					NGUITools.SetActive(this.m_panelResultsGrid, false);
 					this.m_connectFBRankings = false;
-					if (this.goT2 == null)
+					if (this.panelFBConnectGO == null)
 					{
-						this.goT2 = this.FindTransform("PanelFBConnect", this.FindTransform("Screen_Results", this.m_rootTransform)).gameObject;
+						this.panelFBConnectGO = this.FindTransform("PanelFBConnect", this.FindTransform("Screen_Results", this.m_rootTransform)).gameObject;
 					}
-					NGUITools.SetActive(this.goT2, true);
-					if (this.labelStarsT == null)
+					NGUITools.SetActive(this.panelFBConnectGO, true);
+					if (this.facebookStarsGO == null)
 					{
-						this.labelStarsT = this.FindTransform("buttonResultsFacebook", this.goT2.transform).FindChild("LabelStars").gameObject;
+						this.facebookStarsGO = this.FindTransform("buttonResultsFacebook", this.panelFBConnectGO.transform).FindChild("LabelStars").gameObject;
 					}
 					if (g_Savegame.m_playerSG.AlreadyConnectOnFB)
 					{
-						if (this.labelStarsT.activeSelf)
+						if (this.facebookStarsGO.activeSelf)
 						{
-							NGUITools.SetActive(this.labelStarsT, false);
+							NGUITools.SetActive(this.facebookStarsGO, false);
 						}
 					}
-					else if (!this.labelStarsT.activeSelf)
+					else if (!this.facebookStarsGO.activeSelf)
 					{
-						NGUITools.SetActive(this.labelStarsT, true);
+						NGUITools.SetActive(this.facebookStarsGO, true);
 					}
 				}
 			}
@@ -976,23 +966,23 @@ public class UIManager : MyMonoBehaviour
 			}
 			if (this.m_endOfLevelScoreValueTgt >= 0)
 			{
-				if (this.currScreenT == null)
+				if (this.currScreenLevelComplete == null)
 				{
-					this.currScreenT = this.FindTransform("Screen_LevelComplete", this.m_rootTransform);
+					this.currScreenLevelComplete = this.FindTransform("Screen_LevelComplete", this.m_rootTransform);
 				}
-				if (this.labelScoreT == null)
+				if (this.labelLevelCompleteScore == null)
 				{
-					this.labelScoreT = this.FindTransform("LabelDistance", this.currScreenT).GetComponent<UILabel>();
+					this.labelLevelCompleteScore = this.FindTransform("LabelDistance", this.currScreenLevelComplete).GetComponent<UILabel>();
 				}
 				// The count-up runs in three phases, with the same label reused for each. First
 				// the distance in metres, then the stars, then the total. Each phase restarts from
 				// 0 when the shown integer reaches its target, and the last phase stops the
 				// counting sound.
-				this.m_endOfLevelScoreValueCur = g_Misc.InterpolPoints(this.m_endOfLevelScoreValueCur, (float)this.m_endOfLevelScoreValueTgt, 3f, Time.deltaTime, 10f);
+				this.m_endOfLevelScoreValueCur = g_Misc.InterpolPoints(this.m_endOfLevelScoreValueCur, this.m_endOfLevelScoreValueTgt, 3f, Time.deltaTime, 10f);
 				switch (this.m_scoreState)
 				{
 				case ScoreState.Distance:
-					this.labelScoreT.text = "[b][i]" + ((int)this.m_endOfLevelScoreValueCur).ToString() + "m[/i][/b]";
+					this.labelLevelCompleteScore.text = "[b][i]" + ((int)this.m_endOfLevelScoreValueCur).ToString() + "m[/i][/b]";
 					if ((int)this.m_endOfLevelScoreValueCur == this.m_endOfLevelScoreValueTgt)
 					{
 						this.m_endOfLevelScoreValueCur = 0f;
@@ -1001,7 +991,7 @@ public class UIManager : MyMonoBehaviour
 					}
 					break;
 				case ScoreState.Star:
-					this.labelScoreT.text = "[b][i]" + ((int)this.m_endOfLevelScoreValueCur).ToString() + "\\star[/i][/b]";
+					this.labelLevelCompleteScore.text = "[b][i]" + ((int)this.m_endOfLevelScoreValueCur).ToString() + "\\star[/i][/b]";
 					if ((int)this.m_endOfLevelScoreValueCur == this.m_endOfLevelScoreValueTgt)
 					{
 						this.m_endOfLevelScoreValueCur = 0f;
@@ -1010,7 +1000,7 @@ public class UIManager : MyMonoBehaviour
 					}
 					break;
 				case ScoreState.Total:
-					this.labelScoreT.text = "[b][i]" + ((int)this.m_endOfLevelScoreValueCur).ToString() + "\\pts[/i][/b]";
+					this.labelLevelCompleteScore.text = "[b][i]" + ((int)this.m_endOfLevelScoreValueCur).ToString() + "\\pts[/i][/b]";
 					if ((int)this.m_endOfLevelScoreValueCur == this.m_endOfLevelScoreValueTgt)
 					{
 						this.m_playScoreCountLoop = false;
@@ -1046,23 +1036,21 @@ public class UIManager : MyMonoBehaviour
 	/// </summary>
 	private void PlaySong(string name)
 	{
-		GameSong[] songs = this.m_songs;
-		for (int i = 0; i < songs.Length; i++)
+		foreach (GameSong gameSong in this.m_songs)
 		{
-			GameSong gameSong = songs[i];
 			if (gameSong.m_name == name)
 			{
-				bool flag = false;
-				foreach (GameSong gameSong2 in this.m_songs)
+				bool seasonalMatch = false;
+				foreach (GameSong other in this.m_songs)
 				{
-					if (gameSong2.m_name == name && gameSong2.m_seasonToActivate == MyMonoBehaviour.m_manager.GetGameSeason())
+					if (other.m_name == name && other.m_seasonToActivate == MyMonoBehaviour.m_manager.GetGameSeason())
 					{
-						flag = true;
+						seasonalMatch = true;
 					}
 				}
-				// flag is true only when a seasonal match exists, so the second half reduces to
-				// "this entry is that match".
-				if (!flag || (flag && gameSong.m_seasonToActivate == MyMonoBehaviour.m_manager.GetGameSeason()))
+				// seasonalMatch is true only when a seasonal match exists, so the second half
+				// reduces to "this entry is that match".
+				if (!seasonalMatch || (seasonalMatch && gameSong.m_seasonToActivate == MyMonoBehaviour.m_manager.GetGameSeason()))
 				{
 					if (!gameSong.m_src.isPlaying)
 					{
@@ -1087,10 +1075,8 @@ public class UIManager : MyMonoBehaviour
 	/// </summary>
 	private void PauseSong(string name)
 	{
-		GameSong[] songs = this.m_songs;
-		for (int i = 0; i < songs.Length; i++)
+		foreach (GameSong gameSong in this.m_songs)
 		{
-			GameSong gameSong = songs[i];
 			if (gameSong.m_name == name && gameSong.m_src.isPlaying)
 			{
 				gameSong.m_src.Pause();
@@ -1132,28 +1118,28 @@ public class UIManager : MyMonoBehaviour
 		this.FindTransform("labelPrice", this.m_superDashTimePowerUpTab.transform).GetComponent<UILabel>().text = ((g_Savegame.m_playerSG.SuperDashTime != 5) ? ("[i][b]" + g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.SuperDashTime].ToString() + "\\star[/i][/b]") : "[i][b]MAX[/i][/b]");
 		for (int i = 0; i < g_Savegame.m_playerSG.MagnetTime; i++)
 		{
-			Transform t = this.FindTransform("Container", this.m_magnetismTimePowerUpTab.transform);
-			NGUITools.SetActive(this.FindTransform("On" + (i + 1), t).gameObject, true);
+			Transform container = this.FindTransform("Container", this.m_magnetismTimePowerUpTab.transform);
+			NGUITools.SetActive(this.FindTransform("On" + (i + 1), container).gameObject, true);
 		}
 		for (int j = 0; j < g_Savegame.m_playerSG.MagnetRange; j++)
 		{
-			Transform t2 = this.FindTransform("Container", this.m_magnetismRangePowerUpTab.transform);
-			NGUITools.SetActive(this.FindTransform("On" + (j + 1), t2).gameObject, true);
+			Transform container = this.FindTransform("Container", this.m_magnetismRangePowerUpTab.transform);
+			NGUITools.SetActive(this.FindTransform("On" + (j + 1), container).gameObject, true);
 		}
 		for (int k = 0; k < g_Savegame.m_playerSG.MultiplierTime; k++)
 		{
-			Transform t3 = this.FindTransform("Container", this.m_multiplyerTimePowerUpTab.transform);
-			NGUITools.SetActive(this.FindTransform("On" + (k + 1), t3).gameObject, true);
+			Transform container = this.FindTransform("Container", this.m_multiplyerTimePowerUpTab.transform);
+			NGUITools.SetActive(this.FindTransform("On" + (k + 1), container).gameObject, true);
 		}
 		for (int l = 0; l < g_Savegame.m_playerSG.SuperKickTime; l++)
 		{
-			Transform t4 = this.FindTransform("Container", this.m_superKickTimePowerUpTab.transform);
-			NGUITools.SetActive(this.FindTransform("On" + (l + 1), t4).gameObject, true);
+			Transform container = this.FindTransform("Container", this.m_superKickTimePowerUpTab.transform);
+			NGUITools.SetActive(this.FindTransform("On" + (l + 1), container).gameObject, true);
 		}
 		for (int m = 0; m < g_Savegame.m_playerSG.SuperDashTime; m++)
 		{
-			Transform t5 = this.FindTransform("Container", this.m_superDashTimePowerUpTab.transform);
-			NGUITools.SetActive(this.FindTransform("On" + (m + 1), t5).gameObject, true);
+			Transform container = this.FindTransform("Container", this.m_superDashTimePowerUpTab.transform);
+			NGUITools.SetActive(this.FindTransform("On" + (m + 1), container).gameObject, true);
 		}
 	}
 
@@ -1172,10 +1158,10 @@ public class UIManager : MyMonoBehaviour
 		{
 			if (g_Savegame.m_playerSG.Stars >= g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.MagnetTime] && g_Savegame.m_playerSG.MagnetTime < 5)
 			{
-				int num = g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.MagnetTime];
-				g_Savegame.m_playerSG.Stars -= num;
+				int cost = g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.MagnetTime];
+				g_Savegame.m_playerSG.Stars -= cost;
 				g_Savegame.m_playerSG.MagnetTime++;
-				Missions.instance.OnChangeState(num, MissionType.SpendStars, true);
+				Missions.instance.OnChangeState(cost, MissionType.SpendStars, true);
 				// Magnet time is the only upgrade that also reports its new level to a mission.
 				Missions.instance.OnChangeState(g_Savegame.m_playerSG.MagnetTime, MissionType.MagnetTimeLevel, false);
 				return true;
@@ -1187,10 +1173,10 @@ public class UIManager : MyMonoBehaviour
 			{
 				if (g_Savegame.m_playerSG.Stars >= g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.MagnetRange] && g_Savegame.m_playerSG.MagnetRange < 5)
 				{
-					int num2 = g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.MagnetRange];
-					g_Savegame.m_playerSG.Stars -= num2;
+					int cost = g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.MagnetRange];
+					g_Savegame.m_playerSG.Stars -= cost;
 					g_Savegame.m_playerSG.MagnetRange++;
-					Missions.instance.OnChangeState(num2, MissionType.SpendStars, true);
+					Missions.instance.OnChangeState(cost, MissionType.SpendStars, true);
 					return true;
 				}
 			}
@@ -1200,10 +1186,10 @@ public class UIManager : MyMonoBehaviour
 				{
 					if (g_Savegame.m_playerSG.Stars >= g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.MultiplierTime] && g_Savegame.m_playerSG.MultiplierTime < 5)
 					{
-						int num3 = g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.MultiplierTime];
-						g_Savegame.m_playerSG.Stars -= num3;
+						int cost = g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.MultiplierTime];
+						g_Savegame.m_playerSG.Stars -= cost;
 						g_Savegame.m_playerSG.MultiplierTime++;
-						Missions.instance.OnChangeState(num3, MissionType.SpendStars, true);
+						Missions.instance.OnChangeState(cost, MissionType.SpendStars, true);
 						return true;
 					}
 				}
@@ -1213,19 +1199,19 @@ public class UIManager : MyMonoBehaviour
 					{
 						if (g_Savegame.m_playerSG.Stars >= g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.SuperKickTime] && g_Savegame.m_playerSG.SuperKickTime < 5)
 						{
-							int num4 = g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.SuperKickTime];
-							g_Savegame.m_playerSG.Stars -= num4;
+							int cost = g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.SuperKickTime];
+							g_Savegame.m_playerSG.Stars -= cost;
 							g_Savegame.m_playerSG.SuperKickTime++;
-							Missions.instance.OnChangeState(num4, MissionType.SpendStars, true);
+							Missions.instance.OnChangeState(cost, MissionType.SpendStars, true);
 							return true;
 						}
 					}
 					else if (name == "PowerupTab_Dash" && g_Savegame.m_playerSG.Stars >= g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.SuperDashTime] && g_Savegame.m_playerSG.SuperDashTime < 5)
 					{
-						int num5 = g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.SuperDashTime];
-						g_Savegame.m_playerSG.Stars -= num5;
+						int cost = g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.SuperDashTime];
+						g_Savegame.m_playerSG.Stars -= cost;
 						g_Savegame.m_playerSG.SuperDashTime++;
-						Missions.instance.OnChangeState(num5, MissionType.SpendStars, true);
+						Missions.instance.OnChangeState(cost, MissionType.SpendStars, true);
 						return true;
 					}
 				}
@@ -1237,10 +1223,10 @@ public class UIManager : MyMonoBehaviour
 	private void UpdateHUDLabels()
 	{
 		// Run score is the whole distance in points plus stars.
-		int num = (int)MyMonoBehaviour.m_manager.m_distPoints + MyMonoBehaviour.m_manager.m_stars;
+		int score = (int)MyMonoBehaviour.m_manager.m_distPoints + MyMonoBehaviour.m_manager.m_stars;
 		// The new-record badges appear only after a best score has been recorded. A first run
 		// against a best of 0 never shows them.
-		if (num > g_RankingsData.m_myself.Score && g_RankingsData.m_myself.Score > 0)
+		if (score > g_RankingsData.m_myself.Score && g_RankingsData.m_myself.Score > 0)
 		{
 			if (!this.m_inGameNewRecord.activeSelf)
 			{
@@ -1284,29 +1270,29 @@ public class UIManager : MyMonoBehaviour
 			{
 				NGUITools.SetActive(this.m_FBInGameTab, true);
 			}
-			bool flag = false;
+			bool friendAbove = false;
 			// Walks the friends ranking from the last entry back and stops at the first friend
 			// whose score is above the current run. Placement is one-based, from the array
 			// position.
 			for (int i = g_RankingsData.m_gameRanking.Length - 1; i >= 0; i--)
 			{
 				RankedPlayer rankedPlayer = g_RankingsData.m_gameRanking[i];
-				if (rankedPlayer.Score > num)
+				if (rankedPlayer.Score > score)
 				{
 					this.m_FBScoreLabel.text = "[i][b]" + rankedPlayer.Score.ToString() + "\\pts[/i][/b]";
 					this.m_FBNameLabel.text = rankedPlayer.Name;
 					this.m_FBPlacementLabel.text = "[b]#" + (i + 1).ToString() + "[/b]";
 					this.m_FBPictureLabel.mainTexture = rankedPlayer.Picture;
-					flag = true;
+					friendAbove = true;
 					break;
 				}
 			}
 			// No friend is above the run, so the player is shown at #1 with the live score.
-			if (!flag)
+			if (!friendAbove)
 			{
-				this.m_FBScoreLabel.text = "[i][b]" + num.ToString() + "\\pts[/i][/b]";
+				this.m_FBScoreLabel.text = "[i][b]" + score.ToString() + "\\pts[/i][/b]";
 				this.m_FBNameLabel.text = g_RankingsData.m_myself.Name;
-				this.m_FBPlacementLabel.text = "[b]#" + 1.ToString() + "[/b]";
+				this.m_FBPlacementLabel.text = "[b]#1[/b]";
 				this.m_FBPictureLabel.mainTexture = g_RankingsData.m_myself.Picture;
 			}
 		}
@@ -1352,43 +1338,43 @@ public class UIManager : MyMonoBehaviour
 		// 0.5 gives -380. Entering the in-game state resets it to -775 so no fill is left over
 		// from the previous run.
 		this.m_powerupSuperDashLevel.topAnchor.absolute = (int)Mathf.Lerp(-775f, 15f, MyMonoBehaviour.m_manager.m_superDashCounter);
-		NGUITools.SetActive(this.m_superDashLabel.gameObject, (!MyMonoBehaviour.m_manager.m_superDash) ? false : true);
+		NGUITools.SetActive(this.m_superDashLabel.gameObject, MyMonoBehaviour.m_manager.m_superDash);
 	}
 
 	public void FillFacebookPlayersList(RankedPlayer[] listedPlayers, GameObject listObj, GameObject playerTabPrefab)
 	{
 		// Old tabs are destroyed with Destroy. Unity delays that until the end of the frame, so
 		// they are still children while the new tabs are added in this call.
-		foreach (Transform transform in listObj.transform)
+		foreach (Transform oldTab in listObj.transform)
 		{
-			UnityEngine.Object.Destroy(transform.gameObject);
+			UnityEngine.Object.Destroy(oldTab.gameObject);
 		}
-		int num = 0;
+		int placement = 0;
 		if (listedPlayers != null)
 		{
 			foreach (RankedPlayer p in listedPlayers)
 			{
 				// Placement is one-based and follows the order of the array; the list is not
 				// sorted here.
-				num++;
-				Transform transform2 = NGUITools.AddChild(listObj, playerTabPrefab.gameObject).transform;
-				transform2.name = "FBTab";
+				placement++;
+				Transform tab = NGUITools.AddChild(listObj, playerTabPrefab.gameObject).transform;
+				tab.name = "FBTab";
 				// Player tabs sit one unit closer on z and the invite tab one unit farther, so the
 				// two kinds do not overlap at the same depth.
-				transform2.localPosition = new Vector3(transform2.localPosition.x, transform2.localPosition.y, transform2.localPosition.z - 1f);
+				tab.localPosition = new Vector3(tab.localPosition.x, tab.localPosition.y, tab.localPosition.z - 1f);
 				if (p.Picture != null)
 				{
-					this.FindTransform("FBPortrait", transform2).GetComponent<UITexture>().mainTexture = p.Picture;
+					this.FindTransform("FBPortrait", tab).GetComponent<UITexture>().mainTexture = p.Picture;
 				}
-				this.FindTransform("FBPlacement", transform2).GetComponent<UILabel>().text = num.ToString();
-				this.FindTransform("FBName", transform2).GetComponent<UILabel>().text = p.Name;
-				this.FindTransform("FBScore", transform2).GetComponent<UILabel>().text = "[b][i]" + p.Score.ToString() + "\\pts[/i][/b]";
+				this.FindTransform("FBPlacement", tab).GetComponent<UILabel>().text = placement.ToString();
+				this.FindTransform("FBName", tab).GetComponent<UILabel>().text = p.Name;
+				this.FindTransform("FBScore", tab).GetComponent<UILabel>().text = "[b][i]" + p.Score.ToString() + "\\pts[/i][/b]";
 			}
 		}
 		// The invite tab is always appended, even when the list is null or empty.
-		Transform transform3 = NGUITools.AddChild(listObj, this.m_FBInviteTabPrefab).transform;
-		transform3.name = "FBTabEnder";
-		transform3.localPosition = new Vector3(transform3.localPosition.x, transform3.localPosition.y, transform3.localPosition.z + 1f);
+		Transform inviteTab = NGUITools.AddChild(listObj, this.m_FBInviteTabPrefab).transform;
+		inviteTab.name = "FBTabEnder";
+		inviteTab.localPosition = new Vector3(inviteTab.localPosition.x, inviteTab.localPosition.y, inviteTab.localPosition.z + 1f);
 		listObj.GetComponent<UIGrid>().repositionNow = true;
 	}
 
@@ -1417,10 +1403,9 @@ public class UIManager : MyMonoBehaviour
 	public static void SetEnabledButtons(Transform target, bool enabled)
 	{
 		// Includes inactive children, so buttons on hidden parts of a screen are also switched.
-		UIButton[] componentsInChildren = target.GetComponentsInChildren<UIButton>(true);
-		foreach (UIButton uibutton in componentsInChildren)
+		foreach (UIButton button in target.GetComponentsInChildren<UIButton>(true))
 		{
-			uibutton.isEnabled = enabled;
+			button.isEnabled = enabled;
 		}
 	}
 
@@ -1547,15 +1532,13 @@ public class UIManager : MyMonoBehaviour
 		};
 		// The score labels and the Score mission refresh every 0.1 s, starting after 5 s, not
 		// every frame.
-		base.InvokeRepeating("UpdateHUBLabelsRepeat", 5f, 0.1f);
+		base.InvokeRepeating("UpdateHUDLabelsRepeat", 5f, 0.1f);
 		this.m_rootTransform = this.m_UIrootCamera.transform;
 		// The click handler is attached to the invite prefab itself, so every copy made from it by
 		// FillFacebookPlayersList carries it.
 		EventDelegate.Add(this.m_FBInviteTabPrefab.transform.FindChild("buttonInvite").GetComponent<UIButton>().onClick, new EventDelegate.Callback(this.buttonResultsInvite));
-		GameSong[] songs = this.m_songs;
-		for (int i = 0; i < songs.Length; i++)
+		foreach (GameSong gameSong in this.m_songs)
 		{
-			GameSong gameSong = songs[i];
 			// Each song gets its own looping AudioSource on this object, created stopped, so
 			// PlaySong can switch tracks by Play and Stop alone.
 			gameSong.m_src = base.gameObject.AddComponent<AudioSource>();
@@ -1592,14 +1575,14 @@ public class UIManager : MyMonoBehaviour
 		this.EnterGameState(UIManager.m_startState);
 	}
 
-	private void UpdateHUBLabelsRepeat()
+	private void UpdateHUDLabelsRepeat()
 	{
-		int num = (int)MyMonoBehaviour.m_manager.m_distPoints + MyMonoBehaviour.m_manager.m_stars;
-		this.m_scoreLabel.text = "[i][b]" + num.ToString() + "\\pts[/i][/b]";
+		int score = (int)MyMonoBehaviour.m_manager.m_distPoints + MyMonoBehaviour.m_manager.m_stars;
+		this.m_scoreLabel.text = "[i][b]" + score.ToString() + "\\pts[/i][/b]";
 		this.m_starsLabel.text = "[i][b]" + MyMonoBehaviour.m_manager.m_stars.ToString() + "\\star[/i][/b]";
 		if (Missions.instance != null)
 		{
-			Missions.instance.OnChangeState(num, MissionType.Score, false);
+			Missions.instance.OnChangeState(score, MissionType.Score, false);
 		}
 	}
 
@@ -1651,43 +1634,43 @@ public class UIManager : MyMonoBehaviour
 	/// </summary>
 	public void SetVisibility(string[] elems, bool visibility)
 	{
-		foreach (string text in elems)
+		foreach (string name in elems)
 		{
-			GameObject gameObject = null;
+			GameObject element = null;
 			// Names that are empty, or not found under the root, are not cached. They are looked
 			// up again on every call and never counted.
-			if (!this.goVisibilityHelper.ContainsKey(text))
+			if (!this.goVisibilityHelper.ContainsKey(name))
 			{
-				if (!string.IsNullOrEmpty(text) && this.m_rootTransform != null)
+				if (!string.IsNullOrEmpty(name) && this.m_rootTransform != null)
 				{
-					Transform transform = this.FindTransform(text, this.m_rootTransform);
-					if (transform != null)
+					Transform found = this.FindTransform(name, this.m_rootTransform);
+					if (found != null)
 					{
-						gameObject = transform.gameObject;
-						this.goVisibilityHelper.Add(text, gameObject);
-						this.m_elementsUIList.Add(gameObject);
+						element = found.gameObject;
+						this.goVisibilityHelper.Add(name, element);
+						this.m_elementsUIList.Add(element);
 					}
 				}
 			}
 			else
 			{
-				gameObject = this.goVisibilityHelper[text];
+				element = this.goVisibilityHelper[name];
 			}
-			if (gameObject != null)
+			if (element != null)
 			{
-				// TryGetValue leaves num at 0 for an object seen for the first time, so its first
+				// TryGetValue leaves count at 0 for an object seen for the first time, so its first
 				// call sets the count to +1 or -1.
-				int num = 0;
-				this.m_elementsUI.TryGetValue(gameObject, out num);
+				int count = 0;
+				this.m_elementsUI.TryGetValue(element, out count);
 				if (visibility)
 				{
-					num++;
+					count++;
 				}
 				else
 				{
-					num--;
+					count--;
 				}
-				this.m_elementsUI[gameObject] = num;
+				this.m_elementsUI[element] = count;
 			}
 		}
 	}
@@ -1702,63 +1685,63 @@ public class UIManager : MyMonoBehaviour
 	{
 		for (int i = 0; i < this.m_elementsUIList.Count; i++)
 		{
-			GameObject gameObject = this.m_elementsUIList[i];
-			int num = this.m_elementsUI[gameObject];
-			if (num > 0)
+			GameObject element = this.m_elementsUIList[i];
+			int count = this.m_elementsUI[element];
+			if (count > 0)
 			{
-				if (!gameObject.activeSelf)
+				if (!element.activeSelf)
 				{
-					NGUITools.SetActive(gameObject, true);
+					NGUITools.SetActive(element, true);
 				}
-				FadeUI[] componentsInChildren;
-				if (!this.m_elementsUIFades.ContainsKey(gameObject))
+				FadeUI[] fades;
+				if (!this.m_elementsUIFades.ContainsKey(element))
 				{
 					// The FadeUI lists are gathered once per object, including inactive children,
 					// and reused afterwards. Fades added under that object later are not picked
 					// up.
-					componentsInChildren = gameObject.GetComponentsInChildren<FadeUI>(true);
-					this.m_elementsUIFades.Add(gameObject, componentsInChildren);
+					fades = element.GetComponentsInChildren<FadeUI>(true);
+					this.m_elementsUIFades.Add(element, fades);
 				}
 				else
 				{
-					componentsInChildren = this.m_elementsUIFades[gameObject];
+					fades = this.m_elementsUIFades[element];
 				}
-				foreach (FadeUI fadeUI in componentsInChildren)
+				foreach (FadeUI fadeUI in fades)
 				{
 					fadeUI.FadeUI_In();
 				}
 			}
-			else if (num <= 0)
+			else if (count <= 0)
 			{
-				FadeUI[] componentsInChildren2;
-				if (!this.m_elementsUIFades.ContainsKey(gameObject))
+				FadeUI[] fades;
+				if (!this.m_elementsUIFades.ContainsKey(element))
 				{
-					componentsInChildren2 = gameObject.GetComponentsInChildren<FadeUI>(true);
-					this.m_elementsUIFades.Add(gameObject, componentsInChildren2);
+					fades = element.GetComponentsInChildren<FadeUI>(true);
+					this.m_elementsUIFades.Add(element, fades);
 				}
 				else
 				{
-					componentsInChildren2 = this.m_elementsUIFades[gameObject];
+					fades = this.m_elementsUIFades[element];
 				}
-				if (componentsInChildren2.Length > 0)
+				if (fades.Length > 0)
 				{
-					bool flag = true;
-					foreach (FadeUI fadeUI2 in componentsInChildren2)
+					bool faded = true;
+					foreach (FadeUI fadeUI in fades)
 					{
-						fadeUI2.FadeUI_Out();
-						if (fadeUI2.m_mode != FadeMode.Null)
+						fadeUI.FadeUI_Out();
+						if (fadeUI.m_mode != FadeMode.Null)
 						{
-							flag = false;
+							faded = false;
 						}
 					}
-					if (flag && gameObject.activeSelf)
+					if (faded && element.activeSelf)
 					{
-						NGUITools.SetActive(gameObject, false);
+						NGUITools.SetActive(element, false);
 					}
 				}
-				else if (gameObject.activeSelf)
+				else if (element.activeSelf)
 				{
-					NGUITools.SetActive(gameObject, false);
+					NGUITools.SetActive(element, false);
 				}
 			}
 		}
@@ -2022,8 +2005,7 @@ public class UIManager : MyMonoBehaviour
 	{
 		// Any failed upgrade leads to the star shop, including one that failed because the
 		// power-up was already at its maximum.
-		bool flag = this.UpgradePowerUp(UIButton.current.transform.parent.name);
-		if (!flag)
+		if (!this.UpgradePowerUp(UIButton.current.transform.parent.name))
 		{
 			this.EnterGameState(GameState.PurchaseStars);
 		}
@@ -2037,14 +2019,14 @@ public class UIManager : MyMonoBehaviour
 
 	public void buttonSoundToggle()
 	{
-		UISprite component = UIToggle.current.gameObject.transform.FindChild("Glyph").gameObject.GetComponent<UISprite>();
+		UISprite glyph = UIToggle.current.transform.FindChild("Glyph").GetComponent<UISprite>();
 		if (UIToggle.current.value)
 		{
-			component.spriteName = "emoticon_SFX_on";
+			glyph.spriteName = "emoticon_SFX_on";
 		}
 		else
 		{
-			component.spriteName = "emoticon_SFX_off";
+			glyph.spriteName = "emoticon_SFX_off";
 		}
 		g_Savegame.m_playerSG.SoundMute = !UIToggle.current.value;
 		if (g_Savegame.m_playerSG.SoundMute)
@@ -2059,14 +2041,14 @@ public class UIManager : MyMonoBehaviour
 
 	public void buttonMusicToggle()
 	{
-		UISprite component = UIToggle.current.gameObject.transform.FindChild("Glyph").gameObject.GetComponent<UISprite>();
+		UISprite glyph = UIToggle.current.transform.FindChild("Glyph").GetComponent<UISprite>();
 		if (UIToggle.current.value)
 		{
-			component.spriteName = "emoticon_Music_on";
+			glyph.spriteName = "emoticon_Music_on";
 		}
 		else
 		{
-			component.spriteName = "emoticon_Music_off";
+			glyph.spriteName = "emoticon_Music_off";
 		}
 		g_Savegame.m_playerSG.MusicMute = !UIToggle.current.value;
 		if (g_Savegame.m_playerSG.MusicMute)
@@ -2692,17 +2674,13 @@ public class UIManager : MyMonoBehaviour
 
 	public Missions missions;
 
-	private UIPanel Screen_InGameT;
+	private GameObject panelFBConnectGO;
 
-	private GameObject goT;
+	private GameObject facebookStarsGO;
 
-	private GameObject goT2;
+	private Transform currScreenLevelComplete;
 
-	private GameObject labelStarsT;
-
-	private Transform currScreenT;
-
-	private UILabel labelScoreT;
+	private UILabel labelLevelCompleteScore;
 
 	public Transform connScreenT;
 
