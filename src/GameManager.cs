@@ -184,29 +184,29 @@ public class GameManager : MyMonoBehaviour
 
     public float SkillMagnetTime
     {
-        // Skill levels from the save are divided by 5 and clamped to 0..1. For example, level 3
-        // gives 0.6 and level 7 gives 1. The empty setter ignores writes.
-        get { return Mathf.Clamp(g_Savegame.m_playerSG.MagnetTime / 5.0f, 0, 1); }
+        // Skill levels from the save are divided by the maximum level, 5, and clamped to 0..1. For
+        // example, level 3 gives 0.6 and level 7 gives 1. The empty setter ignores writes.
+        get { return Mathf.Clamp(g_Savegame.m_playerSG.MagnetTime / (float)SaveGamePlayer.m_maxSkillLevels, 0, 1); }
         set { }
     }
     public float SkillMagnetRange
     {
-        get { return Mathf.Clamp(g_Savegame.m_playerSG.MagnetRange / 5.0f, 0, 1); }
+        get { return Mathf.Clamp(g_Savegame.m_playerSG.MagnetRange / (float)SaveGamePlayer.m_maxSkillLevels, 0, 1); }
         set { }
     }
     public float SkillMultiplierTime
     {
-        get { return Mathf.Clamp(g_Savegame.m_playerSG.MultiplierTime / 5.0f, 0, 1); }
+        get { return Mathf.Clamp(g_Savegame.m_playerSG.MultiplierTime / (float)SaveGamePlayer.m_maxSkillLevels, 0, 1); }
         set { }
     }
     public float SkillSuperKickTime
     {
-        get { return Mathf.Clamp(g_Savegame.m_playerSG.SuperKickTime / 5.0f, 0, 1); }
+        get { return Mathf.Clamp(g_Savegame.m_playerSG.SuperKickTime / (float)SaveGamePlayer.m_maxSkillLevels, 0, 1); }
         set { }
     }
     public float SkillSuperDashTime
     {
-        get { return Mathf.Clamp(g_Savegame.m_playerSG.SuperDashTime / 5.0f, 0, 1); }
+        get { return Mathf.Clamp(g_Savegame.m_playerSG.SuperDashTime / (float)SaveGamePlayer.m_maxSkillLevels, 0, 1); }
         set { }
     }
 

@@ -101,7 +101,7 @@ public class UIManager : MyMonoBehaviour
 		case PauseState.FreezeTime:
 			// The countdown lasts 3 seconds. The label shows (int)timer + 1, so 2.4 s left shows
 			// "3" and 0.3 s left shows "1". The state ends as soon as the timer drops below zero.
-			this.m_pauseTimer = 3f;
+			this.m_pauseTimer = m_pauseBackToGameTime;
 			if (!this.m_pauseTimerLabel.gameObject.activeSelf)
 			{
 				NGUITools.SetActive(this.m_pauseTimerLabel.gameObject, true);
@@ -375,7 +375,7 @@ public class UIManager : MyMonoBehaviour
 			this.m_levelTime = 0f;
 			// The next motivator threshold is the multiple of 5000 strictly above the current
 			// score. A score of 12345 gives 15000; a score of exactly 10000 gives 15000.
-			this.m_motivatorActivePoint = (((int)MyMonoBehaviour.m_manager.m_distPoints + MyMonoBehaviour.m_manager.m_stars) / 5000 + 1) * 5000;
+			this.m_motivatorActivePoint = (((int)MyMonoBehaviour.m_manager.m_distPoints + MyMonoBehaviour.m_manager.m_stars) / m_motivatorStepPoints + 1) * m_motivatorStepPoints;
 			foreach (ButtonBalls buttonBalls in this.balls)
 			{
 				buttonBalls.Init();
@@ -764,7 +764,7 @@ public class UIManager : MyMonoBehaviour
 			{
 				// Moves the threshold up by one step per trigger. A jump of more than 5000 in one
 				// frame triggers again on the following frames until the threshold catches up.
-				this.m_motivatorActivePoint += 5000;
+				this.m_motivatorActivePoint += m_motivatorStepPoints;
 				// Random.Range with ints excludes the upper bound, so message is 1 to 6. This gives
 				// the keys Motivational_01 to Motivational_06.
 				int message = UnityEngine.Random.Range(1, 7);
@@ -1091,31 +1091,31 @@ public class UIManager : MyMonoBehaviour
 	/// </summary>
 	private void RefreshPowerUpTabs()
 	{
-		if (g_Savegame.m_playerSG.MagnetTime == 5)
+		if (g_Savegame.m_playerSG.MagnetTime == SaveGamePlayer.m_maxSkillLevels)
 		{
 			NGUITools.SetActive(this.FindTransform("buttonPurchase", this.m_magnetismTimePowerUpTab.transform).gameObject, false);
 		}
-		if (g_Savegame.m_playerSG.MagnetRange == 5)
+		if (g_Savegame.m_playerSG.MagnetRange == SaveGamePlayer.m_maxSkillLevels)
 		{
 			NGUITools.SetActive(this.FindTransform("buttonPurchase", this.m_magnetismRangePowerUpTab.transform).gameObject, false);
 		}
-		if (g_Savegame.m_playerSG.MultiplierTime == 5)
+		if (g_Savegame.m_playerSG.MultiplierTime == SaveGamePlayer.m_maxSkillLevels)
 		{
 			NGUITools.SetActive(this.FindTransform("buttonPurchase", this.m_multiplyerTimePowerUpTab.transform).gameObject, false);
 		}
-		if (g_Savegame.m_playerSG.SuperKickTime == 5)
+		if (g_Savegame.m_playerSG.SuperKickTime == SaveGamePlayer.m_maxSkillLevels)
 		{
 			NGUITools.SetActive(this.FindTransform("buttonPurchase", this.m_superKickTimePowerUpTab.transform).gameObject, false);
 		}
-		if (g_Savegame.m_playerSG.SuperDashTime == 5)
+		if (g_Savegame.m_playerSG.SuperDashTime == SaveGamePlayer.m_maxSkillLevels)
 		{
 			NGUITools.SetActive(this.FindTransform("buttonPurchase", this.m_superDashTimePowerUpTab.transform).gameObject, false);
 		}
-		this.FindTransform("labelPrice", this.m_magnetismTimePowerUpTab.transform).GetComponent<UILabel>().text = ((g_Savegame.m_playerSG.MagnetTime != 5) ? ("[i][b]" + g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.MagnetTime].ToString() + "\\star[/i][/b]") : "[i][b]MAX[/i][/b]");
-		this.FindTransform("labelPrice", this.m_magnetismRangePowerUpTab.transform).GetComponent<UILabel>().text = ((g_Savegame.m_playerSG.MagnetRange != 5) ? ("[i][b]" + g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.MagnetRange].ToString() + "\\star[/i][/b]") : "[i][b]MAX[/i][/b]");
-		this.FindTransform("labelPrice", this.m_multiplyerTimePowerUpTab.transform).GetComponent<UILabel>().text = ((g_Savegame.m_playerSG.MultiplierTime != 5) ? ("[i][b]" + g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.MultiplierTime].ToString() + "\\star[/i][/b]") : "[i][b]MAX[/i][/b]");
-		this.FindTransform("labelPrice", this.m_superKickTimePowerUpTab.transform).GetComponent<UILabel>().text = ((g_Savegame.m_playerSG.SuperKickTime != 5) ? ("[i][b]" + g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.SuperKickTime].ToString() + "\\star[/i][/b]") : "[i][b]MAX[/i][/b]");
-		this.FindTransform("labelPrice", this.m_superDashTimePowerUpTab.transform).GetComponent<UILabel>().text = ((g_Savegame.m_playerSG.SuperDashTime != 5) ? ("[i][b]" + g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.SuperDashTime].ToString() + "\\star[/i][/b]") : "[i][b]MAX[/i][/b]");
+		this.FindTransform("labelPrice", this.m_magnetismTimePowerUpTab.transform).GetComponent<UILabel>().text = ((g_Savegame.m_playerSG.MagnetTime != SaveGamePlayer.m_maxSkillLevels) ? ("[i][b]" + g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.MagnetTime].ToString() + "\\star[/i][/b]") : "[i][b]MAX[/i][/b]");
+		this.FindTransform("labelPrice", this.m_magnetismRangePowerUpTab.transform).GetComponent<UILabel>().text = ((g_Savegame.m_playerSG.MagnetRange != SaveGamePlayer.m_maxSkillLevels) ? ("[i][b]" + g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.MagnetRange].ToString() + "\\star[/i][/b]") : "[i][b]MAX[/i][/b]");
+		this.FindTransform("labelPrice", this.m_multiplyerTimePowerUpTab.transform).GetComponent<UILabel>().text = ((g_Savegame.m_playerSG.MultiplierTime != SaveGamePlayer.m_maxSkillLevels) ? ("[i][b]" + g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.MultiplierTime].ToString() + "\\star[/i][/b]") : "[i][b]MAX[/i][/b]");
+		this.FindTransform("labelPrice", this.m_superKickTimePowerUpTab.transform).GetComponent<UILabel>().text = ((g_Savegame.m_playerSG.SuperKickTime != SaveGamePlayer.m_maxSkillLevels) ? ("[i][b]" + g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.SuperKickTime].ToString() + "\\star[/i][/b]") : "[i][b]MAX[/i][/b]");
+		this.FindTransform("labelPrice", this.m_superDashTimePowerUpTab.transform).GetComponent<UILabel>().text = ((g_Savegame.m_playerSG.SuperDashTime != SaveGamePlayer.m_maxSkillLevels) ? ("[i][b]" + g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.SuperDashTime].ToString() + "\\star[/i][/b]") : "[i][b]MAX[/i][/b]");
 		for (int i = 0; i < g_Savegame.m_playerSG.MagnetTime; i++)
 		{
 			Transform container = this.FindTransform("Container", this.m_magnetismTimePowerUpTab.transform);
@@ -1156,7 +1156,7 @@ public class UIManager : MyMonoBehaviour
 		}
 		if (name == "PowerupTab_MagnetismTime")
 		{
-			if (g_Savegame.m_playerSG.Stars >= g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.MagnetTime] && g_Savegame.m_playerSG.MagnetTime < 5)
+			if (g_Savegame.m_playerSG.Stars >= g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.MagnetTime] && g_Savegame.m_playerSG.MagnetTime < SaveGamePlayer.m_maxSkillLevels)
 			{
 				int cost = g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.MagnetTime];
 				g_Savegame.m_playerSG.Stars -= cost;
@@ -1171,7 +1171,7 @@ public class UIManager : MyMonoBehaviour
 		{
 			if (name == "PowerupTab_MagnetismRange")
 			{
-				if (g_Savegame.m_playerSG.Stars >= g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.MagnetRange] && g_Savegame.m_playerSG.MagnetRange < 5)
+				if (g_Savegame.m_playerSG.Stars >= g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.MagnetRange] && g_Savegame.m_playerSG.MagnetRange < SaveGamePlayer.m_maxSkillLevels)
 				{
 					int cost = g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.MagnetRange];
 					g_Savegame.m_playerSG.Stars -= cost;
@@ -1184,7 +1184,7 @@ public class UIManager : MyMonoBehaviour
 			{
 				if (name == "PowerupTab_Multiplier")
 				{
-					if (g_Savegame.m_playerSG.Stars >= g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.MultiplierTime] && g_Savegame.m_playerSG.MultiplierTime < 5)
+					if (g_Savegame.m_playerSG.Stars >= g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.MultiplierTime] && g_Savegame.m_playerSG.MultiplierTime < SaveGamePlayer.m_maxSkillLevels)
 					{
 						int cost = g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.MultiplierTime];
 						g_Savegame.m_playerSG.Stars -= cost;
@@ -1197,7 +1197,7 @@ public class UIManager : MyMonoBehaviour
 				{
 					if (name == "PowerupTab_SuperKick")
 					{
-						if (g_Savegame.m_playerSG.Stars >= g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.SuperKickTime] && g_Savegame.m_playerSG.SuperKickTime < 5)
+						if (g_Savegame.m_playerSG.Stars >= g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.SuperKickTime] && g_Savegame.m_playerSG.SuperKickTime < SaveGamePlayer.m_maxSkillLevels)
 						{
 							int cost = g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.SuperKickTime];
 							g_Savegame.m_playerSG.Stars -= cost;
@@ -1206,7 +1206,7 @@ public class UIManager : MyMonoBehaviour
 							return true;
 						}
 					}
-					else if (name == "PowerupTab_Dash" && g_Savegame.m_playerSG.Stars >= g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.SuperDashTime] && g_Savegame.m_playerSG.SuperDashTime < 5)
+					else if (name == "PowerupTab_Dash" && g_Savegame.m_playerSG.Stars >= g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.SuperDashTime] && g_Savegame.m_playerSG.SuperDashTime < SaveGamePlayer.m_maxSkillLevels)
 					{
 						int cost = g_Savegame.m_powerUpCost[g_Savegame.m_playerSG.SuperDashTime];
 						g_Savegame.m_playerSG.Stars -= cost;
@@ -2483,7 +2483,7 @@ public class UIManager : MyMonoBehaviour
 	/// <summary>
 	/// Score at which the next motivator message fires; reset on each entry to the in-game state.
 	/// </summary>
-	private int m_motivatorActivePoint = 5000;
+	private int m_motivatorActivePoint = m_motivatorStepPoints;
 
 	private float m_levelTime;
 
