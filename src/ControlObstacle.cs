@@ -27,7 +27,7 @@ public class ControlObstacle : MyMonoBehaviour
     /// </summary>
     public virtual void InitLanePositioning(int minLane, int maxLane, float laneWidth) 
     {
-		float half = (float)m_occupyLanes * 0.5f;
+		float half = m_occupyLanes * 0.5f;
 		switch(m_laneAlignment) 
         {
 			case LaneAlignment.Any:

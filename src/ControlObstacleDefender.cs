@@ -36,7 +36,7 @@ public class ControlObstacleDefender : ControlObstacle
 
         int lane = Random.Range(m_minLane, m_maxLane + 1);
         m_tgtPos = lane;
-        m_curPos = (float)m_tgtPos * laneWidth;
+        m_curPos = m_tgtPos * laneWidth;
         transform.position = new Vector3(m_curPos, transform.position.y, transform.position.z);
         m_startTimer = 0f;
         m_running = Random.Range(0, 3) == 0;
@@ -131,7 +131,7 @@ public class ControlObstacleDefender : ControlObstacle
                         m_moveTimer = Mathf.Lerp(m_moveTimerMin, m_moveTimerMax, Random.Range(0f, 1f));
                         // Charges only when it is in the player's target lane, closer than 50, and
                         // past level 2.
-                        if (Mathf.Abs((float)m_tgtPos - m_manager.m_player.m_playerTgtPos.x) < 0.01f
+                        if (Mathf.Abs(m_tgtPos - m_manager.m_player.m_playerTgtPos.x) < 0.01f
                             && transform.position.z < 50f && m_manager.m_levelCount > 2)
                         {
                             m_running = true;
@@ -201,6 +201,6 @@ public class ControlObstacleDefender : ControlObstacle
 	{
 		float dt = Time.deltaTime;
 		// Eases toward the target lane's x, for example lane 1 × 2.5 = 2.5.
-		m_curPos = g_Misc.InterpolReal(m_curPos, ((float)m_tgtPos * (float)m_laneWidth), 5f, dt);
+		m_curPos = g_Misc.InterpolReal(m_curPos, m_tgtPos * m_laneWidth, 5f, dt);
 	}
 }

@@ -95,7 +95,7 @@ public class ControlPlayerBall : ControlPlayer {
 
 	public override bool IsHitEnabled() {
 		// No hits while the invulnerable timer runs or after a save.
-		return (m_invulnerableTimer > 0) || m_ballDefended ? false : true;
+		return !(m_invulnerableTimer > 0 || m_ballDefended);
 	}
 
 	public override void LateUpdate () {

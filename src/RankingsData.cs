@@ -19,9 +19,9 @@ public class RankedPlayer
         m_score = other.m_score;
     }
 
-    public RankedPlayer(string id, string name, bool isMyselff)
+    public RankedPlayer(string id, string name, bool isMyself)
     {
-        m_isMyself = isMyselff;
+        m_isMyself = isMyself;
         m_picture = null;
         SetNameAndId(name, id);
     }
@@ -71,7 +71,7 @@ public class RankedPlayer
 
         if (playerInfoStrings.Length == 4)
         {
-            m_isMyself = (playerInfoStrings[2] == "1") ? true : false;
+            m_isMyself = playerInfoStrings[2] == "1";
             m_score = System.Convert.ToInt32(playerInfoStrings[3]);
         }
         else
@@ -671,8 +671,8 @@ public static class g_RankingsData
     {
         yield return null;
 
-        string stringTest = userId + ".lib" + score + m_myself.ID;
-        string hash = MD5Wrapper.Md5Sum(stringTest);
+        string hashInput = userId + ".lib" + score + m_myself.ID;
+        string hash = MD5Wrapper.Md5Sum(hashInput);
 
         string url = "http://" + m_serverAddress + "/rsd/syn.php?I=" + userId + "&M=" + m_myself.ID + "&S=" + score + "&H=" + hash;   
         

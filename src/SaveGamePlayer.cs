@@ -46,8 +46,8 @@ public class SaveGamePlayer
 	//EVENTS
 	public OnChangeChange	onColorShirtChange;
 	public OnChangeChange	onColorDetailsChange;
-	public OnChangeChange	onColorShorts;
-	public OnChangeChange	onColorSockse;
+	public OnChangeChange	onColorShortsChange;
+	public OnChangeChange	onColorSocksChange;
 	public OnChangeChange	onShirtDetailsChange;
 
 	#endregion
@@ -219,9 +219,9 @@ public class SaveGamePlayer
 			
 			m_colorShorts = value;
 			
-			if (onColorShorts != null)
+			if (onColorShortsChange != null)
 			{
-				onColorShorts();
+				onColorShortsChange();
 			}
 		}
 	}
@@ -239,9 +239,9 @@ public class SaveGamePlayer
 			
 			m_colorSocks = value;
 			
-			if (onColorSockse != null)
+			if (onColorSocksChange != null)
 			{
-				onColorSockse();
+				onColorSocksChange();
 			}
 		}
 	}

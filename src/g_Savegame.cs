@@ -98,14 +98,14 @@ public static class g_Savegame
 		m_playerSG.SuperDashTime = PlayerPrefs.GetInt("PlayerSkillSuperDashTime", 0);
 
         //--- sound
-        m_playerSG.MusicMute = PlayerPrefs.GetInt("PlayerMusicMute", 0) == 1 ? true : false;
-        m_playerSG.SoundMute = PlayerPrefs.GetInt("PlayerSoundMute", 0) == 1 ? true : false;
+        m_playerSG.MusicMute = PlayerPrefs.GetInt("PlayerMusicMute", 0) == 1;
+        m_playerSG.SoundMute = PlayerPrefs.GetInt("PlayerSoundMute", 0) == 1;
 
         //--- facebook
-        m_playerSG.AlreadyConnectOnFB = PlayerPrefs.GetInt("PlayerFacebook", 0) == 1 ? true : false;
+        m_playerSG.AlreadyConnectOnFB = PlayerPrefs.GetInt("PlayerFacebook", 0) == 1;
 
 		//--- tutorial
-		m_playerSG.ShowTutorial = PlayerPrefs.GetInt("PlayerShowTutorial", 1) == 1 ? true : false;
+		m_playerSG.ShowTutorial = PlayerPrefs.GetInt("PlayerShowTutorial", 1) == 1;
 
         //--- skin
 		m_playerSG.ColorShirt	= new Color(PlayerPrefs.GetFloat("PlayerColorShirtR", m_playerSG.ColorShirt.r), PlayerPrefs.GetFloat("PlayerColorShirtG", m_playerSG.ColorShirt.g), PlayerPrefs.GetFloat("PlayerColorShirtB", m_playerSG.ColorShirt.b), 1f);
