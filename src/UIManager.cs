@@ -327,16 +327,16 @@ public class UIManager : MyMonoBehaviour
 			{
 				this.currScreenInGame = this.FindTransform("Screen_InGame", this.m_rootTransform);
 			}
-			if (this.labelStarsUI == null)
+			if (this.labelStarsInGame == null)
 			{
-				this.labelStarsUI = this.FindTransform("labelStars", this.currScreenInGame).GetComponent<UILabel>();
+				this.labelStarsInGame = this.FindTransform("labelStars", this.currScreenInGame).GetComponent<UILabel>();
 			}
-			this.labelStarsUI.text = "[b][i]" + MyMonoBehaviour.m_manager.m_stars.ToString() + "\\star[/b][/i]";
-			if (this.labelScoreUI == null)
+			this.labelStarsInGame.text = "[b][i]" + MyMonoBehaviour.m_manager.m_stars.ToString() + "\\star[/b][/i]";
+			if (this.labelScoreInGame == null)
 			{
-				this.labelScoreUI = this.FindTransform("labelScore", this.currScreenInGame).GetComponent<UILabel>();
+				this.labelScoreInGame = this.FindTransform("labelScore", this.currScreenInGame).GetComponent<UILabel>();
 			}
-			this.labelScoreUI.text = "[b][i]" + ((int)MyMonoBehaviour.m_manager.m_distPoints + MyMonoBehaviour.m_manager.m_stars).ToString() + "\\pts[/b][/i]";
+			this.labelScoreInGame.text = "[b][i]" + ((int)MyMonoBehaviour.m_manager.m_distPoints + MyMonoBehaviour.m_manager.m_stars).ToString() + "\\pts[/b][/i]";
 			this.m_powerupSuperDashLevel.topAnchor.absolute = -775;
 			// Sharing the score and the trophy is offered only when connected at the start of the
 			// run. Each share button then works once.
@@ -388,24 +388,24 @@ public class UIManager : MyMonoBehaviour
 				this.currScreenContinue = this.FindTransform("Screen_Continue", this.m_rootTransform);
 			}
 			UIManager.SetEnabledButtons(this.currScreenContinue, true);
-			if (this.LabelDistanceUI == null)
+			if (this.labelDistanceContinue == null)
 			{
-				this.LabelDistanceUI = this.FindTransform("LabelDistance", this.currScreenContinue).GetComponent<UILabel>();
+				this.labelDistanceContinue = this.FindTransform("LabelDistance", this.currScreenContinue).GetComponent<UILabel>();
 			}
-			this.LabelDistanceUI.text = ((int)MyMonoBehaviour.m_manager.m_distPoints).ToString() + "m";
-			if (this.LabelStarsUI == null)
+			this.labelDistanceContinue.text = ((int)MyMonoBehaviour.m_manager.m_distPoints).ToString() + "m";
+			if (this.labelStarsContinue == null)
 			{
-				this.LabelStarsUI = this.FindTransform("LabelStars", this.currScreenContinue).GetComponent<UILabel>();
+				this.labelStarsContinue = this.FindTransform("LabelStars", this.currScreenContinue).GetComponent<UILabel>();
 			}
-			this.LabelStarsUI.text = "[b][i]" + MyMonoBehaviour.m_manager.m_stars.ToString() + "\\star[/i][/b]";
-			if (this.LabelScoreUI == null)
+			this.labelStarsContinue.text = "[b][i]" + MyMonoBehaviour.m_manager.m_stars.ToString() + "\\star[/i][/b]";
+			if (this.labelScoreContinue == null)
 			{
-				this.LabelScoreUI = this.FindTransform("LabelScore", this.currScreenContinue).GetComponent<UILabel>();
+				this.labelScoreContinue = this.FindTransform("LabelScore", this.currScreenContinue).GetComponent<UILabel>();
 			}
 			// The continue and results score multiplies the run total by the mission level plus
 			// one. For example, 800 m plus 200 stars at level 2 gives (800 + 200) * 3 = 3000. The
 			// in-game labels show the unmultiplied total.
-			this.LabelScoreUI.text = "[b][i]" + (((int)MyMonoBehaviour.m_manager.m_distPoints + MyMonoBehaviour.m_manager.m_stars) * (Missions.instance.level + 1)).ToString() + "\\pts[/i][/b]";
+			this.labelScoreContinue.text = "[b][i]" + (((int)MyMonoBehaviour.m_manager.m_distPoints + MyMonoBehaviour.m_manager.m_stars) * (Missions.instance.level + 1)).ToString() + "\\pts[/i][/b]";
 			this.m_continueBalls.text = "[b][i]" + MyMonoBehaviour.m_manager.m_continueBallsCost + "\\ball[/i][/b]";
 			this.m_totalContinueBalls.text = "[b][i]" + g_Savegame.m_playerSG.Balls.ToString() + "\\ball[/i][/b]";
 			if (!this.m_continueScreenBackgroundTimer.gameObject.activeSelf && !this.m_continueScreenSpriteTimer.gameObject.activeSelf)
@@ -431,21 +431,21 @@ public class UIManager : MyMonoBehaviour
 				this.currScreenResults = this.FindTransform("Screen_Results", this.m_rootTransform);
 			}
 			UIManager.SetEnabledButtons(this.currScreenResults, true);
-			if (this.LabelDistanceUIU == null)
+			if (this.labelDistanceResults == null)
 			{
-				this.LabelDistanceUIU = this.FindTransform("LabelDistance", this.currScreenResults).GetComponent<UILabel>();
+				this.labelDistanceResults = this.FindTransform("LabelDistance", this.currScreenResults).GetComponent<UILabel>();
 			}
-			this.LabelDistanceUIU.text = ((int)MyMonoBehaviour.m_manager.m_distPoints).ToString() + "m";
-			if (this.LabelStarsUIU == null)
+			this.labelDistanceResults.text = ((int)MyMonoBehaviour.m_manager.m_distPoints).ToString() + "m";
+			if (this.labelStarsResults == null)
 			{
-				this.LabelStarsUIU = this.FindTransform("LabelStars", this.currScreenResults).GetComponent<UILabel>();
+				this.labelStarsResults = this.FindTransform("LabelStars", this.currScreenResults).GetComponent<UILabel>();
 			}
-			this.LabelStarsUIU.text = "[b][i]" + MyMonoBehaviour.m_manager.m_stars.ToString() + "\\star[/i][/b]";
-			if (this.LabelScoreUIU == null)
+			this.labelStarsResults.text = "[b][i]" + MyMonoBehaviour.m_manager.m_stars.ToString() + "\\star[/i][/b]";
+			if (this.labelScoreResults == null)
 			{
-				this.LabelScoreUIU = this.FindTransform("LabelScore", this.currScreenResults).GetComponent<UILabel>();
+				this.labelScoreResults = this.FindTransform("LabelScore", this.currScreenResults).GetComponent<UILabel>();
 			}
-			this.LabelScoreUIU.text = "[b][i]" + (((int)MyMonoBehaviour.m_manager.m_distPoints + MyMonoBehaviour.m_manager.m_stars) * (Missions.instance.level + 1)).ToString() + "\\pts[/i][/b]";
+			this.labelScoreResults.text = "[b][i]" + (((int)MyMonoBehaviour.m_manager.m_distPoints + MyMonoBehaviour.m_manager.m_stars) * (Missions.instance.level + 1)).ToString() + "\\pts[/i][/b]";
 			if (g_RankingsData.IsConnectedToFacebook())
 			{
 				if (!this.m_panelResultsGrid.activeSelf)
@@ -532,11 +532,11 @@ public class UIManager : MyMonoBehaviour
 			break;
 		case GameState.Shop:
 			this.SetVisibility(UIManager.screenshopCommonBackground, true);
-			if (this.currScreenScreenShop == null)
+			if (this.currScreenShop == null)
 			{
-				this.currScreenScreenShop = this.FindTransform("Screen_Shop", this.m_rootTransform);
+				this.currScreenShop = this.FindTransform("Screen_Shop", this.m_rootTransform);
 			}
-			UIManager.SetEnabledButtons(this.currScreenScreenShop, true);
+			UIManager.SetEnabledButtons(this.currScreenShop, true);
 			break;
 		case GameState.LevelTransition:
 		{
@@ -2554,15 +2554,15 @@ public class UIManager : MyMonoBehaviour
 
 	private GameObject Panel_AchievementsGO;
 
-	private UILabel labelStarsUI;
+	private UILabel labelStarsInGame;
 
-	private UILabel labelScoreUI;
+	private UILabel labelScoreInGame;
 
-	private UILabel LabelDistanceUI;
+	private UILabel labelDistanceContinue;
 
-	private UILabel LabelStarsUI;
+	private UILabel labelStarsContinue;
 
-	private UILabel LabelScoreUI;
+	private UILabel labelScoreContinue;
 
 	private Transform currScreenResults;
 
@@ -2570,11 +2570,11 @@ public class UIManager : MyMonoBehaviour
 
 	private Transform currScreenUpgrade;
 
-	private UILabel LabelDistanceUIU;
+	private UILabel labelDistanceResults;
 
-	private UILabel LabelStarsUIU;
+	private UILabel labelStarsResults;
 
-	private UILabel LabelScoreUIU;
+	private UILabel labelScoreResults;
 
 	private GameObject buttonBackToMainGO;
 
@@ -2602,7 +2602,7 @@ public class UIManager : MyMonoBehaviour
 		"CommonBackground"
 	};
 
-	private Transform currScreenScreenShop;
+	private Transform currScreenShop;
 
 	private static string[] screenlevelcompleteScreenR10CommonBackground = new string[]
 	{
